@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[AddComponentMenu("Persistency/Memento/Automatic Memento")]
+public class AutomaticMemento : MonoBehaviour {
+		
+	void Awake () {
+		MementoManager.ApplyMenentosToObject(this.gameObject);
+	}
+	
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no state and does nothing yet.
+/// </summary>
+public class ReplaceController {
+	public ReplaceController() { }
+}
