@@ -11,7 +11,7 @@ public class ShipBuilder : MonoBehaviour
     public Color BackgroundColor;
     public RenderSettingsConfig RenderSettings = null;
 
-    public ShipBuilderGuiSetup GuiSetup;
+    public ShipBuilderGUISettings GuiSetup;
     public ShipBuilderController Controller; 
     public ShipBuilderGrid Grid;
 	public GameObject GeneratedObjectsFolder;

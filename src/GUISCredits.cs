@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The credits screen.
+/// </summary>
+public class GUISCredits : ScriptableObject
+{
+    public GUIBaseSetup BackButton;
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Attaches to an object the mementos that fit its components.
+/// </summary>
+public static class MementoManager
+{
+    /// <summary>
+    /// A Breakable gets a BreakableMemento, which keeps the transform too; any other object a plain
+    /// Memento. An object that already has a memento keeps it.
+    /// </summary>
+    public static void ApplyMenentosToObject(GameObject target)
+    {
+        if (target.GetComponent<Memento>() != null)
+        {
+            return;
+        }
+        if (target.GetComponent<Breakable>() != null)
+        {
+            target.AddComponent<BreakableMemento>();
+        }
+        else
+        {
+            target.AddComponent<Memento>();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Where the ship builder's buttons are drawn.
+/// </summary>
+[System.Serializable]
+public class SBGUIButtons
+{
+}

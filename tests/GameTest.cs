@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test runs in a fresh temporary working folder, with the game as a new process would find it.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    private readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    private readonly string previousFolder = Directory.GetCurrentDirectory();
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(folder);
+        Directory.SetCurrentDirectory(folder);
+        Steamworks.SteamAPI.RunningForTests = false;
+        Restart();
+    }
+
+    /// <summary>
+    /// Ends the game as a process exit would: objects, engine state and the game's statics start
+    /// over; the files in the working folder stay.
+    /// </summary>
+    protected static void Restart()
+    {
+        EngineHost.Reset();
+        foreach (Type type in typeof(NewMainMenu).Assembly.GetTypes())
+        {
+            if (type.ContainsGenericParameters) continue;
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!field.IsInitOnly && !field.IsLiteral) field.SetValue(null, null);
+            }
+            if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+        }
+        Scenes.Register();
+    }
+
+    /// <summary>
+    /// Starts play mode at the scene and runs its first frame.
+    /// </summary>
+    protected static void Start(int scene)
+    {
+        EngineHost.Start(scene);
+        EngineHost.Frame();
+    }
+
+    protected static void Click(float x, float y)
+    {
+        EngineHost.Click(x, y);
+        EngineHost.Frame();
+    }
+
+    protected static void Key(KeyCode key)
+    {
+        EngineHost.Hold(key, 1);
+        EngineHost.Frame();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        Directory.SetCurrentDirectory(previousFolder);
+        Directory.Delete(folder, true);
+    }
+}
