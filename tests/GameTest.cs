@@ -56,6 +56,26 @@ public abstract class GameTest : IDisposable
         EngineHost.Frame();
     }
 
+    /// <summary>
+    /// The first control of the last frame whose text, or else tooltip, is the given one.
+    /// </summary>
+    protected static DrawnControl Find(string textOrTooltip)
+    {
+        DrawnControl found = EngineHost.Drawn.Find(c => c.Text == textOrTooltip)
+            ?? EngineHost.Drawn.Find(c => c.Tooltip == textOrTooltip || c.Tooltip == TimedTooltip.TooltipPrefix + textOrTooltip);
+        Assert.True(found != null, "Nothing drawn as \"" + textOrTooltip + "\":\n" + Program.Screen());
+        return found;
+    }
+
+    /// <summary>
+    /// Clicks the middle of the control found by its text or tooltip.
+    /// </summary>
+    protected static void ClickOn(string textOrTooltip)
+    {
+        Rect r = Find(textOrTooltip).Rect;
+        Click(r.center.x, r.center.y);
+    }
+
     protected static void Key(KeyCode key)
     {
         EngineHost.Hold(key, 1);

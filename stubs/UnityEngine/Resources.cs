@@ -89,8 +89,9 @@ namespace UnityEngine
         }
 
         /// <summary>Reads a value of the type: numbers, strings, enums by name, arrays and lists,
-        /// vectors, colours and rects as number arrays, RectOffset as [left, right, top, bottom], other
-        /// assets by their Resources path or inline, and classes and structs field by field.</summary>
+        /// vectors, colours and rects as number arrays, RectOffset as [left, right, top, bottom], a
+        /// GUIContent as its text, a GUIStyle as "skin path:style name", other assets by their
+        /// Resources path or inline, and classes and structs field by field.</summary>
         private static object Read(JsonElement element, Type type)
         {
             if (element.ValueKind == JsonValueKind.Null) return null;
@@ -122,6 +123,15 @@ namespace UnityEngine
                 if (type == typeof(Rect)) return new Rect(n[0], n[1], n[2], n[3]);
                 if (type == typeof(Color)) return new Color(n[0], n[1], n[2], count > 3 ? n[3] : 1f);
                 if (type == typeof(RectOffset)) return new RectOffset((int)n[0], (int)n[1], (int)n[2], (int)n[3]);
+            }
+            if (type == typeof(GUIContent) && element.ValueKind == JsonValueKind.String) return new GUIContent(element.GetString());
+            if (type == typeof(GUIStyle) && element.ValueKind == JsonValueKind.String)
+            {
+                string[] skinAndStyle = element.GetString().Split(':');
+                GUISkin skin = (GUISkin)Load(skinAndStyle[0], typeof(GUISkin));
+                GUIStyle style = skin != null ? skin.FindStyle(skinAndStyle[1]) : null;
+                if (style == null) throw new ArgumentException("No style " + element.GetString());
+                return style;
             }
             if (typeof(Object).IsAssignableFrom(type) && element.ValueKind == JsonValueKind.String)
             {
