@@ -374,7 +374,18 @@ public class ResultsScreen : MonoBehaviour {
 	
 	// Logic to update the GUI animation and states
 	
+	private void Awake() {
+		// Widgets left from the previous scene are dropped, as NewMainMenu does.
+		EvtWidgetManager.Initialize();
+		EvtWidgetManager.RemoveAllWidgets();
+	}
+	
+	private void OnGUI() {
+		EvtWidgetManager.UpdateGUI();
+	}
+	
 	private void Update() {
+		EvtWidgetManager.Update();
 		// Keep the GUI updated for easy developing
 		UpdateGUI();
 		

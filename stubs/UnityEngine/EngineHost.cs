@@ -442,7 +442,8 @@ namespace UnityEngine
         {
             foreach (Coroutine c in new List<Coroutine>(coroutines))
             {
-                if (c.done) continue;
+                // A coroutine started or resumed in this frame waits for the next one.
+                if (c.done || c.steppedFrame == Time.frameCount) continue;
                 if (c.owner.destroyed) { c.done = true; continue; }
                 Coroutine child = c.waitingFor as Coroutine;
                 AsyncOperation operation = c.waitingFor as AsyncOperation;
@@ -456,6 +457,7 @@ namespace UnityEngine
         private static void Step(Coroutine c)
         {
             bool more;
+            c.steppedFrame = Time.frameCount;
             try { more = c.routine.MoveNext(); }
             catch (Exception e) { Report(e); more = false; }
             if (more)

@@ -211,6 +211,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal object waitingFor;
+        internal int steppedFrame;
         internal bool done;
     }
 
