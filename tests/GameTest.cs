@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -23,20 +26,44 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// The game's static fields as a new process finds them, taken before any test ran.
+    /// </summary>
+    private static readonly Dictionary<FieldInfo, object> initialStatics = new Dictionary<FieldInfo, object>();
+
+    static GameTest()
+    {
+        foreach (Type type in typeof(NewMainMenu).Assembly.GetTypes())
+        {
+            if (type.ContainsGenericParameters) continue;
+            RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!field.IsLiteral) initialStatics[field] = field.GetValue(null);
+            }
+        }
+    }
+
+    /// <summary>
     /// Ends the game as a process exit would: objects, engine state and the game's statics start
-    /// over; the files in the working folder stay.
+    /// over (objects a static field was created with are made anew, static lists emptied); the
+    /// files in the working folder stay.
     /// </summary>
     protected static void Restart()
     {
         EngineHost.Reset();
-        foreach (Type type in typeof(NewMainMenu).Assembly.GetTypes())
+        foreach (KeyValuePair<FieldInfo, object> pair in initialStatics)
         {
-            if (type.ContainsGenericParameters) continue;
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            object value = pair.Value;
+            if (pair.Key.IsInitOnly)
             {
-                if (!field.IsInitOnly && !field.IsLiteral) field.SetValue(null, null);
+                if (value is IList && !(value is Array)) ((IList)value).Clear();
+                continue;
             }
-            if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+            if (value != null && !(value is string) && !value.GetType().IsValueType && !(value is Array))
+            {
+                value = Activator.CreateInstance(value.GetType(), true);
+            }
+            pair.Key.SetValue(null, value);
         }
         Scenes.Register();
     }
