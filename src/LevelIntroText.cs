@@ -32,6 +32,7 @@ public class LevelIntroText
 	private System.Array keyCodes;
 	
 	private bool isLoading;
+	private LoadingBar loadingBar;
 	
 	/// <summary>
 	/// Static so the value set by ShowIntro survives the scene load into the instance created
@@ -58,6 +59,10 @@ public class LevelIntroText
 	
 	private void Awake()
 	{
+		// Widgets left from the previous scene are dropped, as NewMainMenu does.
+		EvtWidgetManager.Initialize();
+		EvtWidgetManager.RemoveAllWidgets();
+		
 		if (globalSettings == null)
 		{
 			globalSettings = Resources.Load("Data/LevelIntro/LevelIntroGlobalData", typeof(LevelIntroGlobalData)) as LevelIntroGlobalData;
@@ -85,8 +90,20 @@ public class LevelIntroText
 		UpdateGUI();
 	}
 	
+	private void OnGUI()
+	{
+		EvtWidgetManager.UpdateGUI();
+		
+		if (loadingBar != null)
+		{
+			loadingBar.OnGUI();
+		}
+	}
+	
 	private void Update()
 	{
+		EvtWidgetManager.Update();
+		
 		// Once loading has begun, input and typing stop so the fade coroutine alone drives the
 		// text.
 		if (isLoading)
@@ -181,10 +198,11 @@ public class LevelIntroText
 		}
 		
 		AsyncOperation loadingData = Application.LoadLevelAsync(levelName);
-		LoadingBar bar = new LoadingBar();
+		loadingBar = new LoadingBar();
 		
 		while (!loadingData.isDone)
 		{
+			loadingBar.Update();
 			yield return null;
 		}
 		
@@ -194,7 +212,7 @@ public class LevelIntroText
 		// object is destroyed.
 		while (true)
 		{
-			bar.Update();
+			loadingBar.Update();
 			yield return null;
 		}
 	}
