@@ -79,7 +79,7 @@ namespace UnityEngine
                 Kind = kind,
                 Rect = absolute,
                 Text = content.text,
-                Image = content.image != null ? content.image.name : null,
+                Image = ImageName(content.image),
                 Tooltip = content.tooltip,
                 Style = style != null ? style.name : null,
                 Value = value,
@@ -88,6 +88,14 @@ namespace UnityEngine
             };
             drawn.Add(control);
             return control;
+        }
+
+        /// <summary>A texture's name; a render texture without one shows what was rendered into it.</summary>
+        private static string ImageName(Texture image)
+        {
+            RenderTexture rendered = image as RenderTexture;
+            if (image == null) return null;
+            return rendered != null && rendered.name == null ? "[" + string.Join(",", rendered.Rendered) + "]" : image.name;
         }
 
         /// <summary>True when this frame's click falls on the control and no control drawn before took it.</summary>
