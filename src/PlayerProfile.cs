@@ -48,8 +48,8 @@ public class PlayerProfile
         {
             acquiredModules.Add(pair.Key, new List<Guid>(pair.Value));
         }
-        // The player name and timer setting are not copied here; callers set the name after
-        // copying.
+        // The player name is not copied here; callers set the name after copying.
+        useTimer = profileToCopy.useTimer;
         completedLevels = new Dictionary<int, TimeSpan>(profileToCopy.completedLevels);
         unlockedLevels = new Dictionary<int, int>(profileToCopy.unlockedLevels);
         collectedModules = new Dictionary<int, PlayerProfile.ModuleCollectedData>(profileToCopy.collectedModules);

@@ -69,8 +69,8 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint> {
 	/// </summary>
 	public static int ShipSlotsLeft {
 		get {
-			if (CloudFile.UsingSteam) {
-				// With Steam cloud storage the count is not limited.
+			if (!CloudFile.UsingSteam) {
+				// Only Steam cloud storage limits the count; files on disk are not limited.
 				return int.MaxValue;
 			}
 			if (availableShips == null) {
