@@ -39,7 +39,7 @@ public abstract class DialogTest : MenuTest
         Rect r = EngineHost.Drawn.Find(c => c.Kind == "TextField").Rect;
         Click(r.center.x, r.center.y);
         EngineHost.Type(text);
-        EngineHost.Frame();
+        EngineHost.Frames(2);
     }
 
     /// <summary>
