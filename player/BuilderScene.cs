@@ -4,7 +4,7 @@ public static partial class Scenes
 {
     /// <summary>
     /// The ship builder of a scene, centred on position: its grid, controller, backdrop, the light
-    /// it switches on, and its sounds.
+    /// it switches on, its sounds, GUI layout, skin and render settings.
     /// </summary>
     private static ShipBuilder CreateShipBuilder(Vector3 position)
     {
@@ -26,6 +26,9 @@ public static partial class Scenes
         builder.ConfirmSound = CreateSound("ConfirmSound", root.transform, "Confirm");
         builder.SelectSound = CreateSound("SelectSound", root.transform, "Select");
         builder.CancelSound = CreateSound("CancelSound", root.transform, "Cancel");
+        builder.GuiSetup = Load<ShipBuilderGUISettings>("Data/ShipBuilderGUISettings");
+        builder.shipBuilderSkin = Load<GUISkin>("Skins/BuilderSkin");
+        builder.RenderSettings = Load<RenderSettingsConfig>("Data/BuilderRenderSettings");
         return builder;
     }
 }

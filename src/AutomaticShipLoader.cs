@@ -27,6 +27,7 @@ public class AutomaticShipLoader : MonoBehaviour
     {
         if (Application.isPlaying)
         {
+            CreateShip();
         }
     }
 
@@ -35,8 +36,6 @@ public class AutomaticShipLoader : MonoBehaviour
     /// </summary>
     public ShipIdentifier CreateShip()
     {
-        // A one-time override: after use it is cleared, so the next level falls back to the
-        // default ship unless it is set again.
         ShipBlueprint loaded = ShipToUseInNextLevel;
 
         if (loaded == null)
@@ -49,9 +48,7 @@ public class AutomaticShipLoader : MonoBehaviour
             new Vector3(transform.position.x, transform.position.y));
 
         returnValue.FollowingCamera = MainCamera;
-
-        // Cleared after each use, so a ship carries over into exactly one level.
-        ShipToUseInNextLevel = null;
+        MainCamera.target = returnValue.transform;
         return returnValue;
     }
 

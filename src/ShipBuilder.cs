@@ -220,7 +220,7 @@ public class ShipBuilder : MonoBehaviour
                 }
             }
 
-            if (!isLocal)
+            if (!isLocal && light.enabled)
             {
                 light.enabled = false;
                 toggledLights.Add(light);
