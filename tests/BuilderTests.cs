@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class BuilderTests : GameTest
+public class BuilderTests : MenuTest
 {
     private ShipBuilder builder;
 
@@ -62,13 +62,21 @@ public class BuilderTests : GameTest
     }
 
     [Fact]
-    public void MenuBuildAddsRemovesUndoesRedoesAndDoneHandsTheShipBack()
+    public void MenuBuildEditsTheDefaultShipAndDoneReturnsToShipOMaticAsItWas()
     {
-        StartLevel();
-        List<ShipBlueprint> done = EnterFromMenu(null, true);
+        EnterMain();
+        ClickObject("Ship-O-Matic");
+        EngineHost.Frames(40);
+        Vector3 locator = Camera.main.transform.position;
+        Color ambient = RenderSettings.ambientLight;
+        Light menuLight = GameObject.Find("MenuLight").light, builderLight = GameObject.Find("BuilderLight").light;
+        builder = GameObject.Find("ShipBuilder").GetComponent<ShipBuilder>();
+        ClickOn("Build Ship");
+        EngineHost.Frame();
         Assert.Equal(Ship(), Shown());
-        Assert.Contains("Cabin(Clone)", ((RenderTexture)builder.BackgroundObject.renderer.material.mainTexture).Rendered);
-        Assert.Contains("object Background 0,", Program.Screen());
+        Assert.Contains("object Background 0,0 1024x768", Program.Screen());
+        Assert.True(builderLight.enabled && !menuLight.enabled);
+        Assert.Equal(builder.RenderSettings.AmbientLight, RenderSettings.ambientLight);
 
         ClickOn("RocketSmall: unlimited");
         EngineHost.Frame();
@@ -79,21 +87,21 @@ public class BuilderTests : GameTest
         ClickCell(0, -2);
         Assert.Equal(Ship("ModuleJ 2,0"), Shown());
         ClickOn("Undo");
-        Assert.Contains("RocketSmall 0,-2", Shown());
+        Assert.Equal(Ship("ModuleJ 2,0", "RocketSmall 0,-2"), Shown());
         ClickOn("Redo");
         EngineHost.Frame();
         Assert.Equal(Ship("ModuleJ 2,0"), Shown());
         Assert.False(Find("Redo").Enabled);
 
         ClickOn("Done");
-        EngineHost.Frame();
-        ShipBlueprint ship = Assert.Single(done);
-        Assert.Equal("DefaultShip", ship.Name);
-        Assert.Equal(7, ship.Cast<ShipBlueprint.ModuleBlueprint>().Count());
+        EngineHost.Frames(40);
+        Find("Build Ship");
         Assert.Equal("", Shown());
-        Assert.DoesNotContain(EngineHost.Drawn, c => c.Text == "Done");
-        Assert.False(Profiles.ModuleTracker.UnlimitedModules);
+        Assert.True(menuLight.enabled && !builderLight.enabled);
+        Assert.Equal(ambient, RenderSettings.ambientLight);
         Assert.False(Camera.main.orthographic);
+        Assert.Equal(locator, Camera.main.transform.position);
+        Assert.False(Profiles.ModuleTracker.UnlimitedModules);
         Assert.Empty(EngineHost.Errors);
     }
 
