@@ -38,13 +38,19 @@ public class SaveLoadTests : DialogTest
         EngineHost.Frames(40);
     }
 
-    private static SaveLoadDialog ShowSave(ShipBlueprint ship, Action<string> saved)
+    /// <summary>
+    /// Opens the save dialog as the ship builder's Save does, for the default ship it starts with.
+    /// </summary>
+    private static void OpenSaveFromBuilder()
     {
-        SaveLoadDialog dialog = new SaveLoadDialog();
-        dialog.OnShipSaved += saved;
-        dialog.ShowSaveDialog(GameObject.Find("ShipBuilder").GetComponent<ShipBuilder>(), ship);
-        EngineHost.Frame();
-        return dialog;
+        OpenScreen("Ship-O-Matic");
+        Press("Build Ship");
+        Press("Save");
+    }
+
+    private static int ModuleCount(ShipBlueprint ship)
+    {
+        return ship.Cast<object>().Count();
     }
 
     /// <summary>
@@ -63,44 +69,60 @@ public class SaveLoadTests : DialogTest
     }
 
     [Fact]
-    public void LoadListsEveryShipWithUnlimitedModulesAndCancelReturns()
+    public void LoadOpensAnyListedShipInTheBuilderAndCancelReturns()
     {
         StoreShips(Ship("Arrow", 3));
         OpenScreen("Ship-O-Matic");
         Press("Browse Ships");
         Assert.Equal("DefaultShip, Arrow", Rows());
-        Assert.True(Profiles.ModuleTracker.UnlimitedModules);
+        Press("Back to Ship-O-Matic");
+        Find("Build Ship");
+        Assert.False(Profiles.ModuleTracker.UnlimitedModules);
+
+        Press("Browse Ships");
         Press("Arrow");
         Assert.Equal("DefaultShip, Arrow on", Rows());
         Assert.Equal("Arrow", NameField());
-        Assert.True(Find("Open the ship in Ship-O-Matic").Enabled);
-        Press("Back to Ship-O-Matic");
-        Assert.False(Profiles.ModuleTracker.UnlimitedModules);
-        Find("Build Ship");
+        Assert.True(Profiles.ModuleTracker.UnlimitedModules);
+        Press("Open the ship in Ship-O-Matic");
+        ShipBuilder builder = GameObject.Find("ShipBuilder").GetComponent<ShipBuilder>();
+        Assert.True(builder.InBuildMode);
+        Assert.Equal("Arrow", builder.Controller.GetCurrentBlueprint().Name);
+        Assert.Equal(4, ModuleCount(builder.Controller.GetCurrentBlueprint()));
         Assert.Equal("", Rows());
+        Press("Done");
+        EngineHost.Frames(40);
+        Find("Build Ship");
+        Assert.False(Profiles.ModuleTracker.UnlimitedModules);
         Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
-    public void BrowseTakesAnAffordableShipForTheNextLevelOnly()
+    public void BrowseTakesAnAffordableShipForTheNextLevelAndEditsIt()
     {
         StoreShips(Ship("Greedy", 3));
         OpenScreen("Adventure");
         Press("Select Ship");
         Assert.Equal("ListItemDisabled", Find("Greedy").Style);
+        Assert.False(Find("Pick a ship you can afford to edit").Enabled);
         Press("Greedy");
         Assert.False(Find("Pick a ship you can afford").Enabled);
-        ClickOn("Greedy");
         Press("Greedy");
         Assert.Null(AutomaticShipLoader.ShipToUseInNextLevel);
 
         Press("DefaultShip");
         Press("Fly this ship in the next level");
         Assert.Equal("DefaultShip", AutomaticShipLoader.ShipToUseInNextLevel.Name);
+        Find("Show timer");
         Press("Select Ship");
         Assert.Equal("DefaultShip on, Greedy", Rows());
-        Assert.True(Find("Edit the ship in Ship-O-Matic").Enabled);
-        Press("Back to the levels");
+        Press("Edit the ship in Ship-O-Matic");
+        ClickOn("RocketSmall: 1 left");
+        Vector3 cell = Camera.main.WorldToScreenPoint(GameObject.Find("Grid").transform.position + ShipBuilderGrid.GetWorldOffset(new Point(0, -2)));
+        Click(cell.x, Screen.height - cell.y);
+        Press("Done");
+        EngineHost.Frames(40);
+        Assert.Equal(7, ModuleCount(AutomaticShipLoader.ShipToUseInNextLevel));
         Find("Show timer");
         Assert.Empty(EngineHost.Errors);
     }
@@ -129,9 +151,7 @@ public class SaveLoadTests : DialogTest
     public void SaveWritesNewNamesAndOverwritesOnlyAfterYes()
     {
         StoreShips(Ship("Arrow", 1));
-        EnterMain();
-        string saved = null;
-        ShowSave(Ship(null, 2), name => saved = name);
+        OpenSaveFromBuilder();
         Assert.False(Find("Type a name to save the ship").Enabled);
         Press("DefaultShip");
         Assert.False(Find("Type a name to save the ship").Enabled);
@@ -140,18 +160,19 @@ public class SaveLoadTests : DialogTest
         PressSave();
         Find("Are you sure you want to overwrite the ship named 'Arrow'?");
         Press("No");
-        Assert.Equal(2, ShipBlueprint.LoadShip("Arrow").Cast<object>().Count());
+        Assert.Equal(2, ModuleCount(ShipBlueprint.LoadShip("Arrow")));
         PressSave();
         Press("Yes");
-        Assert.Equal(3, ShipBlueprint.LoadShip("Arrow").Cast<object>().Count());
-        Assert.Equal("Arrow", saved);
+        Assert.Equal(6, ModuleCount(ShipBlueprint.LoadShip("Arrow")));
         Assert.Equal("", Rows());
 
-        ShowSave(Ship(null, 0), name => saved = name);
+        Press("Save");
         TypeInField("Hopper");
         PressSave();
-        Assert.Equal("Hopper", saved);
         Assert.True(File.Exists("Ships/Hopper.ship"));
+        ShipBlueprint current = GameObject.Find("ShipBuilder").GetComponent<ShipBuilder>().Controller.GetCurrentBlueprint();
+        Assert.True(current.Saved);
+        Assert.Equal("Hopper", current.Name);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -163,8 +184,7 @@ public class SaveLoadTests : DialogTest
         Steamworks.SteamAPI.RunningForTests = steam;
         CloudFile.Initialize();
         StoreShips(Enumerable.Range(0, 65).Select(i => Ship("Ship" + i, 0)).ToArray());
-        EnterMain();
-        ShowSave(Ship(null, 1), name => { });
+        OpenSaveFromBuilder();
         TypeInField("Extra");
         PressSave();
         Assert.Equal(steam, EngineHost.Drawn.Exists(c => c.Text == LimitMessage));
