@@ -93,10 +93,6 @@ public class ShipBuilderGui
 
     public void DestroyGui()
     {
-        if (saving)
-        {
-            saveDialog.Hide();
-        }
         EvtWidgetManager.RemoveWidget(topPanel);
         EvtWidgetManager.RemoveWidget(leftPanel);
     }
@@ -107,6 +103,7 @@ public class ShipBuilderGui
 
     public void Update()
     {
+        topPanel.enabled = leftPanel.enabled = !saving;
         if (saving)
         {
             saveDialog.Update();
