@@ -411,6 +411,7 @@ public class SaveLoadDialog
         if (status == DialogMode.Save)
         {
             guiSaveLoadButton.buttonEnabled = (newValue == String.Empty) ? false : true;
+            UpdateTooltip();
         }
     }
 

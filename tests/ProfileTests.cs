@@ -6,25 +6,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Menu tests that use the dialogs. GameTest.Restart cannot run GUIDialogs' initializer again
-/// (TypeInitializer.Invoke does nothing once a type is initialised), so the dialogs a new process
-/// has are made here.
+/// Menu tests that use the dialogs.
 /// </summary>
 public abstract class DialogTest : MenuTest
 {
-    protected DialogTest()
-    {
-        NewDialogs();
-    }
-
-    protected static void NewDialogs()
-    {
-        GUIDialogs.CreateDialog = new CreateDialog();
-        GUIDialogs.ManageDialog = new ManageDialog();
-        GUIDialogs.ConfirmDialog = new ConfirmDialog();
-        GUIDialogs.MessageDialog = new MessageDialog();
-    }
-
     /// <summary>
     /// Clicks the control and runs the frame that draws what it opened.
     /// </summary>
@@ -82,7 +67,6 @@ public class ProfileTests : DialogTest
         Profiles.CreateProfile("Ann", true);
         Profiles.CreateProfile("Bob", true);
         Restart();
-        NewDialogs();
         Start(1);
         Press("Start");
         Find("Settings");

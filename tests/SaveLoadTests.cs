@@ -53,16 +53,6 @@ public class SaveLoadTests : DialogTest
         return ship.Cast<object>().Count();
     }
 
-    /// <summary>
-    /// The save button; its tooltip keeps the disabled text after a new name is typed.
-    /// </summary>
-    private static void PressSave()
-    {
-        Rect r = EngineHost.Drawn.Find(c => c.Style == "ButtonOK").Rect;
-        Click(r.center.x, r.center.y);
-        EngineHost.Frame();
-    }
-
     private static string NameField()
     {
         return EngineHost.Drawn.Find(c => c.Kind == "TextField").Text;
@@ -157,18 +147,18 @@ public class SaveLoadTests : DialogTest
         Assert.False(Find("Type a name to save the ship").Enabled);
         Press("Arrow");
         Assert.Equal("Arrow", NameField());
-        PressSave();
+        Press("Save the ship under this name");
         Find("Are you sure you want to overwrite the ship named 'Arrow'?");
         Press("No");
         Assert.Equal(2, ModuleCount(ShipBlueprint.LoadShip("Arrow")));
-        PressSave();
+        Press("Save the ship under this name");
         Press("Yes");
         Assert.Equal(6, ModuleCount(ShipBlueprint.LoadShip("Arrow")));
         Assert.Equal("", Rows());
 
         Press("Save");
         TypeInField("Hopper");
-        PressSave();
+        Press("Save the ship under this name");
         Assert.True(File.Exists("Ships/Hopper.ship"));
         ShipBlueprint current = GameObject.Find("ShipBuilder").GetComponent<ShipBuilder>().Controller.GetCurrentBlueprint();
         Assert.True(current.Saved);
@@ -186,7 +176,7 @@ public class SaveLoadTests : DialogTest
         StoreShips(Enumerable.Range(0, 65).Select(i => Ship("Ship" + i, 0)).ToArray());
         OpenSaveFromBuilder();
         TypeInField("Extra");
-        PressSave();
+        Press("Save the ship under this name");
         Assert.Equal(steam, EngineHost.Drawn.Exists(c => c.Text == LimitMessage));
         Assert.Equal(steam ? 66 : 67, ShipBlueprint.LoadShips().Count);
         Assert.Empty(EngineHost.Errors);
