@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -59,6 +61,11 @@ public class BuilderTests : MenuTest
     {
         string[] defaultShip = { "Cabin 0,0", "ModuleJ -1,0", "ModuleJ 1,0", "RocketSmall -1,-1", "RocketSmall 0,-1", "RocketSmall 1,-1" };
         return string.Join(" ", defaultShip.Concat(added).OrderBy(s => s));
+    }
+
+    private static object Field(object owner, string name)
+    {
+        return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
     }
 
     [Fact]
@@ -160,6 +167,31 @@ public class BuilderTests : MenuTest
         Key(KeyCode.Escape);
         Assert.Equal("Hopper", Assert.Single(done).Name);
         Assert.False(done[0].Saved);
+    }
+
+    [Fact]
+    public void SaveHandsTheNewNameBackAndTheSessionEndsWithIt()
+    {
+        StartLevel();
+        List<ShipBlueprint> done = EnterFromMenu(null, true);
+        ClickOn("ModuleJ: unlimited");
+        ClickCell(2, 0);
+        ClickOn("Save");
+        EngineHost.Frame();
+        Find("Save Ship As");
+        Assert.DoesNotContain(EngineHost.Drawn, c => c.Text == "Done");
+
+        // This branch has no layout for the dialog (branch dialogs has), so the name goes in as
+        // typed and the dialog saves as its Save button does.
+        object dialog = Field(Field(builder, "gui"), "saveDialog");
+        ((EvtTextField)Field(dialog, "guiShipNameField")).text = "Wasp";
+        dialog.GetType().GetMethod("SaveShip", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, null);
+        EngineHost.Frame();
+        Assert.True(File.Exists("Ships/Wasp.ship"));
+        ClickOn("Done");
+        Assert.Equal("Wasp", Assert.Single(done).Name);
+        Assert.True(done[0].Saved);
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Theory]
