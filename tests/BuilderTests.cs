@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class BuilderTests : MenuTest
+public class BuilderTests : DialogTest
 {
     private ShipBuilder builder;
 
@@ -21,13 +20,11 @@ public class BuilderTests : MenuTest
     }
 
     /// <summary>
-    /// Opens the builder as the menu does: a callback, the main camera's picture as background,
-    /// and only the builder's widgets in EvtWidgetManager (the menu clears it in Awake).
+    /// Opens the builder as the menu does: a callback and the main camera's picture as background.
     /// </summary>
     private List<ShipBlueprint> EnterFromMenu(ShipBlueprint ship, bool unlimited)
     {
         List<ShipBlueprint> done = new List<ShipBlueprint>();
-        EvtWidgetManager.RemoveAllWidgets();
         builder.EnterBuilderMode(done.Add, ship, null, unlimited, builder.RenderBackgroundImage(Camera.main));
         EngineHost.Frame();
         return done;
@@ -61,11 +58,6 @@ public class BuilderTests : MenuTest
     {
         string[] defaultShip = { "Cabin 0,0", "ModuleJ -1,0", "ModuleJ 1,0", "RocketSmall -1,-1", "RocketSmall 0,-1", "RocketSmall 1,-1" };
         return string.Join(" ", defaultShip.Concat(added).OrderBy(s => s));
-    }
-
-    private static object Field(object owner, string name)
-    {
-        return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
     }
 
     [Fact]
@@ -181,12 +173,8 @@ public class BuilderTests : MenuTest
         Find("Save Ship As");
         Assert.DoesNotContain(EngineHost.Drawn, c => c.Text == "Done");
 
-        // This branch has no layout for the dialog (branch dialogs has), so the name goes in as
-        // typed and the dialog saves as its Save button does.
-        object dialog = Field(Field(builder, "gui"), "saveDialog");
-        ((EvtTextField)Field(dialog, "guiShipNameField")).text = "Wasp";
-        dialog.GetType().GetMethod("SaveShip", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, null);
-        EngineHost.Frame();
+        TypeInField("Wasp");
+        Press("Save the ship under this name");
         Assert.True(File.Exists("Ships/Wasp.ship"));
         ClickOn("Done");
         Assert.Equal("Wasp", Assert.Single(done).Name);
