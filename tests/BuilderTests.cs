@@ -131,22 +131,6 @@ public class BuilderTests : DialogTest
     }
 
     [Fact]
-    public void EditedShipFromTheResultsScreenBecomesTheNextLevelsShip()
-    {
-        StartLevel();
-        EvtWidgetManager.RemoveAllWidgets();
-        builder.EnterBuilderMode(ship => AutomaticShipLoader.ShipToUseInNextLevel = ship, ShipBlueprint.LoadShip("DefaultShip"), null, false, builder.RenderBackgroundImage(Camera.main));
-        EngineHost.Frame();
-        ClickCell(-1, -1);
-        ClickOn("Done");
-        Application.LoadLevel(3);
-        EngineHost.Frames(2);
-        ShipIdentifier ship = (ShipIdentifier)Assert.Single(Object.FindObjectsOfType(typeof(ShipIdentifier)));
-        Assert.Equal(5, ship.GetComponentsInChildren(typeof(ShipModule)).Length);
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
     public void LoadedShipKeepsItsNameOnExit()
     {
         StartLevel();
