@@ -99,18 +99,6 @@ namespace UnityEngine
         private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
         public void SetTexture(string propertyName, Texture texture) { textures[propertyName] = texture; }
-
-        public Texture GetTexture(string propertyName)
-        {
-            Texture texture;
-            return textures.TryGetValue(propertyName, out texture) ? texture : null;
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
     }
 
     public sealed class Light : Behaviour
@@ -126,30 +114,22 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public Vector3 centerOfMass;
-        public bool isKinematic;
         private Vector3 force;
         private float torque;
-
-        public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
-
-        public void AddForce(Vector3 force) { this.force += force; }
 
         public void AddForceAtPosition(Vector3 force, Vector3 position)
         {
             this.force += force;
-            Vector3 arm = position - worldCenterOfMass;
+            Vector3 arm = position - transform.TransformPoint(centerOfMass);
             torque += arm.x * force.y - arm.y * force.x;
         }
 
         internal void Integrate(float deltaTime)
         {
-            if (!isKinematic)
-            {
-                velocity += force / mass * deltaTime;
-                angularVelocity.z += torque / mass * deltaTime;
-                transform.position += velocity * deltaTime;
-                transform.rotation = Quaternion.Euler(0f, 0f, angularVelocity.z * Mathf.Rad2Deg * deltaTime) * transform.rotation;
-            }
+            velocity += force / mass * deltaTime;
+            angularVelocity.z += torque / mass * deltaTime;
+            transform.position += velocity * deltaTime;
+            transform.rotation = Quaternion.Euler(0f, 0f, angularVelocity.z * Mathf.Rad2Deg * deltaTime) * transform.rotation;
             force = Vector3.zero;
             torque = 0f;
         }
@@ -226,8 +206,6 @@ namespace UnityEngine
         }
 
         public bool Create() { created = true; return true; }
-
-        public bool IsCreated() { return created; }
 
         public void Release()
         {

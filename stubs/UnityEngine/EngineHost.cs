@@ -95,8 +95,6 @@ namespace UnityEngine
             clickTaken = false;
         }
 
-        public static void MoveMouse(float x, float y) { mouse = new Vector2(x, y); }
-
         /// <summary>The key goes down in the next frame and stays held for the given frames.</summary>
         public static void Hold(KeyCode key, int frames)
         {

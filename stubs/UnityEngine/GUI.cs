@@ -122,29 +122,19 @@ namespace UnityEngine
 
         #region Controls
 
-        public static void Label(Rect position, string text) { Label(position, new GUIContent(text), skin.label); }
-        public static void Label(Rect position, Texture image) { Label(position, new GUIContent(image), skin.label); }
-        public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
-        public static void Label(Rect position, string text, GUIStyle style) { Label(position, new GUIContent(text), style); }
         public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", position, content, style, null); }
 
-        public static void Box(Rect position, string text) { Box(position, new GUIContent(text), skin.box); }
         public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
         public static void Box(Rect position, Texture image, GUIStyle style) { Box(position, new GUIContent(image), style); }
         public static void Box(Rect position, GUIContent content, GUIStyle style) { Record("Box", position, content, style, null); }
 
         public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, new GUIContent(image), null, null); }
 
-        public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
-        public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
-
         public static bool Button(Rect position, GUIContent content, GUIStyle style)
         {
             Record("Button", position, content, style, null);
             return TakeClick(position);
         }
-
-        public static bool Toggle(Rect position, bool value, string text) { return Toggle(position, value, new GUIContent(text), skin.toggle); }
 
         public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style)
         {
@@ -242,11 +232,6 @@ namespace UnityEngine
             return scrollPosition;
         }
 
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
-        {
-            return BeginScrollView(position, scrollPosition, viewRect, false, false, skin.horizontalScrollbar, skin.verticalScrollbar);
-        }
-
         public static void EndScrollView() { EndGroup(); }
 
         private static Rect Intersect(Rect a, Rect b)
@@ -270,7 +255,6 @@ namespace UnityEngine
         public GUIContent(string text) { this.text = text; }
         public GUIContent(Texture image) { this.image = image; }
         public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
-        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
         public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
     }
 

@@ -48,8 +48,6 @@ namespace UnityEngine
             return copy;
         }
 
-        public static Object Instantiate(Object original) { return Instantiate(original, Vector3.zero, Quaternion.identity); }
-
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> found = new List<Object>();
@@ -59,12 +57,6 @@ namespace UnityEngine
                 foreach (Component c in go.components) if (type.IsInstanceOfType(c)) found.Add(c);
             }
             return found.ToArray();
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
         }
     }
 
@@ -189,8 +181,6 @@ namespace UnityEngine
         {
             return EngineHost.StartCoroutine(this, routine);
         }
-
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
     }
 
     public class ScriptableObject : Object
@@ -202,7 +192,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public byte[] bytes;
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
     }
 
     /// <summary>A running coroutine; yielding it waits until it ends.</summary>
@@ -219,6 +208,5 @@ namespace UnityEngine
     public sealed class AsyncOperation
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 }

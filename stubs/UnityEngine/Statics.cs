@@ -69,7 +69,6 @@ namespace UnityEngine
         public static bool GetKey(string name) { return GetKey(EngineHost.ParseKey(name)); }
         public static bool GetKeyDown(KeyCode key) { return EngineHost.keysDown.Contains(key) || (key == KeyCode.Mouse0 && EngineHost.mouseDown); }
         public static bool GetKeyDown(string name) { return GetKeyDown(EngineHost.ParseKey(name)); }
-        public static bool anyKey { get { return EngineHost.keysHeld.Count > 0 || EngineHost.mouseDown; } }
         public static bool anyKeyDown { get { return EngineHost.keysDown.Count > 0 || EngineHost.mouseDown; } }
 
         /// <summary>Pixels from the bottom left of the screen, as in Unity.</summary>
@@ -77,9 +76,6 @@ namespace UnityEngine
 
         /// <summary>A click of the host presses and releases the left button within one frame.</summary>
         public static bool GetMouseButtonDown(int button) { return button == 0 && EngineHost.mouseDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && EngineHost.mouseDown; }
-        public static bool GetMouseButton(int button) { return button == 0 && EngineHost.mouseDown; }
-        public static string inputString { get { return EngineHost.typed; } }
     }
 
     /// <summary>Kept in PlayerPrefs.json in the working folder, written on every change.</summary>

@@ -5,9 +5,7 @@ namespace UnityEngine
     {
         /// <summary>The fixed length of every frame in seconds.</summary>
         public static float deltaTime = 0.02f;
-        public static float fixedDeltaTime { get { return deltaTime; } }
         public static float time;
         public static int frameCount;
-        public static float realtimeSinceStartup { get { return time; } }
     }
 }
