@@ -79,12 +79,7 @@ public class CreateDialog
                 Profiles.CopyProfile(profileToCopy, nameField.text, false);
             }
         }
-        catch (ArgumentException e)
-        {
-            GUIDialogs.MessageDialog.Show(null, e.Message, "OK");
-            return;
-        }
-        catch (InvalidOperationException e)
+        catch (Exception e) when (e is ArgumentException || e is InvalidOperationException)
         {
             GUIDialogs.MessageDialog.Show(null, e.Message, "OK");
             return;

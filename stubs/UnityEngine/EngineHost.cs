@@ -198,12 +198,9 @@ namespace UnityEngine
             }
         }
 
-        internal static List<GameObject> LiveObjects()
-        {
-            List<GameObject> live = new List<GameObject>();
-            foreach (GameObject go in objects) if (!go.destroyed) live.Add(go);
-            return live;
-        }
+        /// <summary>A copy of the scene's objects (a destroyed one leaves the list at once), safe to
+        /// iterate while scripts create and destroy objects.</summary>
+        internal static List<GameObject> LiveObjects() { return new List<GameObject>(objects); }
 
         /// <summary>The object under the click, seen from the main camera, gets OnMouseUpAsButton.</summary>
         private static void SendMouseUpAsButton()
