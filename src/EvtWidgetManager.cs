@@ -14,16 +14,24 @@ public static class EvtWidgetManager
     #region Properties
 
     /// <summary>
-    /// The width of the GUI area, the screen's.
+    /// The width of the GUI area: the screen's aspect ratio at the area's fixed height.
     /// </summary>
     public static float Width
     {
-        get { return Screen.width; }
+        get { return Height * Screen.width / Screen.height; }
     }
 
+    /// <summary>
+    /// The GUI data is laid out for this height; UpdateGUI scales the area onto the screen.
+    /// </summary>
     public static float Height
     {
-        get { return Screen.height; }
+        get { return 768f; }
+    }
+
+    private static float Scale
+    {
+        get { return Screen.height / Height; }
     }
 
     public static float AspectRatio
@@ -70,10 +78,21 @@ public static class EvtWidgetManager
     }
 
     /// <summary>
-    /// Draws every enabled top-level widget, then the timed tooltip of the control under the mouse.
+    /// A point of the screen (Input.mousePosition, from the bottom left) in the GUI area.
+    /// </summary>
+    public static Vector2 ScreenToGUIPoint(Vector3 screenPoint)
+    {
+        return new Vector2(screenPoint.x / Scale, (Screen.height - screenPoint.y) / Scale);
+    }
+
+    /// <summary>
+    /// Draws every enabled top-level widget, then the timed tooltip of the control under the mouse,
+    /// with the GUI area scaled onto the screen.
     /// </summary>
     public static void UpdateGUI()
     {
+        Matrix4x4 screenMatrix = GUI.matrix;
+        GUI.matrix = Matrix4x4.Scale(new Vector3(Scale, Scale, 1f));
         foreach (IEvtWidget widget in widgets.ToArray())
         {
             if (widget.enabled)
@@ -85,6 +104,7 @@ public static class EvtWidgetManager
         {
             TimedTooltip.Draw(GUI.tooltip, hoverTime);
         }
+        GUI.matrix = screenMatrix;
     }
 
     /// <summary>

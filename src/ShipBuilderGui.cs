@@ -145,7 +145,7 @@ public class ShipBuilderGui
     /// </summary>
     private void GridClicked(Vector3 mouse)
     {
-        Vector2 guiPoint = new Vector2(mouse.x, EvtWidgetManager.Height - mouse.y);
+        Vector2 guiPoint = EvtWidgetManager.ScreenToGUIPoint(mouse);
         if (settings.TopPanelLayout.Position.Contains(guiPoint) || settings.LeftPanelLayout.Position.Contains(guiPoint))
         {
             return;

@@ -20,7 +20,7 @@ public static class TimedTooltip
         }
         GUIContent text = new GUIContent(tooltip.Substring(1));
         Vector2 size = GUI.skin.box.CalcSize(text);
-        Vector3 mouse = Input.mousePosition;
-        GUI.Box(new Rect(mouse.x, Screen.height - mouse.y + 20f, size.x, size.y), text);
+        Vector2 mouse = EvtWidgetManager.ScreenToGUIPoint(Input.mousePosition);
+        GUI.Box(new Rect(mouse.x, mouse.y + 20f, size.x, size.y), text);
     }
 }

@@ -149,6 +149,18 @@ public class MenuTests : MenuTest
         Find("Fastest");
         Find("1920x1080 @ 60Hz");
         Assert.Equal("on", Find("Run the game on the whole screen").Value);
+
+        // The GUI area is scaled onto a smaller screen: main stays whole and Settings reachable.
+        ClickAlong("Scrollbar", 1, 0.2f);
+        Find("800x600 @ 60Hz");
+        ClickOn("Save");
+        EngineHost.Frame();
+        ClickOn("Back");
+        EngineHost.Frames(30);
+        Assert.True(MainShows());
+        Assert.All(EngineHost.Drawn, c => Assert.True(c.Rect.x >= 0 && c.Rect.y >= 0 && c.Rect.xMax <= 800 && c.Rect.yMax <= 600, c.Text));
+        ClickOn("Settings");
+        Find("800x600 @ 60Hz");
         Assert.Empty(EngineHost.Errors);
     }
 

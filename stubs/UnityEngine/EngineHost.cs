@@ -150,6 +150,7 @@ namespace UnityEngine
                 if (!b.enabled || b.destroyed) continue;
                 GUI.color = Color.white;
                 GUI.enabled = true;
+                GUI.matrix = Matrix4x4.identity;
                 Send(b, "OnGUI");
             }
             Drawn = GUI.EndFrame();

@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUIContent, GUIStyle, GUISkin); no part of the game.
-// Nothing is drawn: every control of a frame is recorded for the host, the host's click lands on the
-// first enabled control drawn under it, and typed text goes to the text field clicked last.
+// Nothing is drawn: every control of a frame is recorded for the host in screen pixels (through
+// GUI.matrix), the host's click lands on the first enabled control drawn under it, and typed text goes
+// to the text field clicked last.
 using System;
 using System.Collections.Generic;
 
@@ -27,12 +28,15 @@ namespace UnityEngine
         public static Color color = Color.white;
         public static bool enabled = true;
         public static string tooltip = string.Empty;
+        /// <summary>Maps the rects the controls are given onto the screen; Unity sets it back to
+        /// identity for each OnGUI call.</summary>
+        public static Matrix4x4 matrix = Matrix4x4.identity;
         private static GUISkin defaultSkin;
 
         private static List<DrawnControl> drawn = new List<DrawnControl>();
         private static readonly Stack<KeyValuePair<Vector2, Rect>> groups = new Stack<KeyValuePair<Vector2, Rect>>();
-        private static Vector2 offset;
-        private static Rect clip;
+        private static Vector2 offset;  // the groups' origin, before the matrix
+        private static Rect clip;       // on the screen
         internal static Rect? focus;
 
         public static GUISkin skin
@@ -58,9 +62,12 @@ namespace UnityEngine
 
         #region Recording and input
 
+        /// <summary>Where the rect lies on the screen.</summary>
         private static Rect Absolute(Rect position)
         {
-            return new Rect(position.x + offset.x, position.y + offset.y, position.width, position.height);
+            Vector3 min = matrix.MultiplyPoint3x4(new Vector3(position.x + offset.x, position.y + offset.y, 0f));
+            Vector3 max = matrix.MultiplyPoint3x4(new Vector3(position.xMax + offset.x, position.yMax + offset.y, 0f));
+            return new Rect(min.x, min.y, max.x - min.x, max.y - min.y);
         }
 
         private static bool Visible(Rect absolute) { return absolute.Overlaps(clip); }
@@ -195,9 +202,8 @@ namespace UnityEngine
         public static void BeginGroup(Rect position)
         {
             groups.Push(new KeyValuePair<Vector2, Rect>(offset, clip));
-            Rect absolute = Absolute(position);
-            offset = absolute.position;
-            clip = Intersect(clip, absolute);
+            clip = Intersect(clip, Absolute(position));
+            offset = new Vector2(offset.x + position.x, offset.y + position.y);
         }
 
         public static void EndGroup()
@@ -226,9 +232,8 @@ namespace UnityEngine
                     scrollPosition.x, innerWidth, 0f, Mathf.Max(viewRect.width, innerWidth), horizontalScrollbar);
             }
             groups.Push(new KeyValuePair<Vector2, Rect>(offset, clip));
-            Rect absolute = Absolute(new Rect(position.x, position.y, innerWidth, innerHeight));
-            clip = Intersect(clip, absolute);
-            offset = absolute.position - scrollPosition - viewRect.position;
+            clip = Intersect(clip, Absolute(new Rect(position.x, position.y, innerWidth, innerHeight)));
+            offset = new Vector2(offset.x + position.x, offset.y + position.y) - scrollPosition - viewRect.position;
             return scrollPosition;
         }
 

@@ -201,6 +201,18 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Only the scaling GUI.matrix is given: it maps GUI points onto the screen.</summary>
+    public struct Matrix4x4
+    {
+        private Vector3 scale;
+
+        public static Matrix4x4 identity { get { return Scale(Vector3.one); } }
+
+        public static Matrix4x4 Scale(Vector3 vector) { Matrix4x4 m; m.scale = vector; return m; }
+
+        public Vector3 MultiplyPoint3x4(Vector3 point) { return Vector3.Scale(point, scale); }
+    }
+
     public class RectOffset
     {
         public int left, right, top, bottom;
