@@ -321,8 +321,8 @@ public class LevelIntroText
 	private void UpdateGUI()
 	{
 		// Styles
-		this.guiHeading.style = globalSettings.Skin.FindStyle("LevelIntroHeading");
-		this.guiLevelText.style = globalSettings.Skin.FindStyle("LevelIntroText");
+		this.guiHeading.style = new GUIStyle(globalSettings.Skin.FindStyle("LevelIntroHeading"));
+		this.guiLevelText.style = new GUIStyle(globalSettings.Skin.FindStyle("LevelIntroText"));
 		// A fresh copy each frame, so the alpha change below does not touch the shared level text
 		// style.
 		this.guiDoneText.style = new GUIStyle(guiLevelText.style);

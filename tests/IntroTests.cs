@@ -82,4 +82,15 @@ public class IntroTests : GameTest
         Assert.Equal(level, Application.loadedLevelName);
         Assert.Empty(EngineHost.Errors);
     }
+
+    [Fact]
+    public void SecondIntroOfTheSessionDrawsItsHeadingOpaque()
+    {
+        StartIntro(3);
+        Key(KeyCode.Escape);
+        Continue();
+        LevelIntroText.ShowIntro(4);
+        EngineHost.Frames(2);
+        Assert.Equal(1f, Find("Chapter 3").Alpha);
+    }
 }

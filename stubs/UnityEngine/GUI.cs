@@ -84,7 +84,7 @@ namespace UnityEngine
                 Style = style != null ? style.name : null,
                 Value = value,
                 Enabled = enabled,
-                Alpha = color.a
+                Alpha = style != null ? color.a * style.normal.textColor.a : color.a
             };
             drawn.Add(control);
             return control;
