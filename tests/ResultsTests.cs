@@ -125,4 +125,12 @@ public class ResultsTests : DialogTest
         Assert.IsType<InvalidOperationException>(EngineHost.Errors[0]);
         Assert.Empty(EngineHost.Drawn);
     }
+
+    [Fact]
+    public void NextReplayMenuAndBrowseAreDrawnWithTheirOwnStyles()
+    {
+        ShowResults(6);
+        Assert.Equal(new[] { "ButtonNext", "ButtonReplay", "ButtonMenu", "ButtonBrowse" },
+            new[] { "Go on to the next chapter", "Play this chapter again", "Back to the main menu", Browse }.Select(t => Find(t).Style));
+    }
 }
