@@ -45,7 +45,7 @@ public sealed class ShipLight : MonoBehaviour
 
         foreach (var item in RocketLevels)
         {
-            TotalIntensity += item.Value;
+            TotalIntensity += item.Key != null ? item.Value : 0f;
         }
 
         // The light is switched off only when every rocket reports exactly zero.

@@ -148,4 +148,18 @@ public class LevelTests : GameTest
             Assert.Equal(first + second, shipLight.light.intensity, 5);
         }
     }
+
+    [Fact]
+    public void AfterThePodAndDoneTheLightIsOffUntilARocketFires()
+    {
+        StartLevel();
+        Light light = GameObject.Find("ShipLight").light;
+        Program.Run("hold space 100");
+        ClickOn("Done");
+        EngineHost.Frame();
+        Assert.False(light.enabled);
+        Program.Run("hold space 5");
+        Assert.True(light.enabled);
+    }
+
 }
