@@ -60,11 +60,13 @@ public static class Program
     private static string Area(Rect r) { return Number(r.x) + "," + Number(r.y) + " " + Number(r.width) + "x" + Number(r.height); }
 
     /// <summary>
-    /// The scene's name, every control the last frame drew, and the objects in the main camera's view.
+    /// The scene's name, whether the cursor is hidden, every control the last frame drew, and the
+    /// objects in the main camera's view.
     /// </summary>
     public static string Screen()
     {
         StringBuilder text = new StringBuilder("scene " + Application.loadedLevelName + "\n");
+        if (!UnityEngine.Screen.showCursor) text.Append("  cursor hidden\n");
         foreach (DrawnControl c in EngineHost.Drawn)
         {
             text.Append("  " + c.Kind + " " + Area(c.Rect));

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// The game's mouse cursor: whether it shows and which kind.
 /// </summary>
@@ -8,6 +10,14 @@ public static class Cursor
         Normal
     }
 
-    public static bool Visible;
+    /// <summary>
+    /// Shows or hides the mouse cursor.
+    /// </summary>
+    public static bool Visible
+    {
+        get { return Screen.showCursor; }
+        set { Screen.showCursor = value; }
+    }
+
     public static Type CursorType = Type.Normal;
 }

@@ -162,4 +162,15 @@ public class LevelTests : GameTest
         Assert.True(light.enabled);
     }
 
+    [Fact]
+    public void CursorIsHiddenInTheLevelAfterThePodsBuilderAndShownInTheMenu()
+    {
+        StartLevel();
+        Program.Run("hold space 100");
+        ClickOn("Done");
+        Assert.False(Screen.showCursor);
+        Application.LoadLevel(1);
+        EngineHost.Frames(2);
+        Assert.True(Screen.showCursor);
+    }
 }

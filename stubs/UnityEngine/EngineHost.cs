@@ -58,6 +58,7 @@ namespace UnityEngine
             Application.isPlaying = false;
             Application.quitRequested = false;
             Screen.SetResolution(1024, 768, false);
+            Screen.showCursor = true;
             QualitySettings.currentLevel = QualityLevel.Good;
             RenderSettings.Reset();
             Resources.loaded.Clear();

@@ -32,6 +32,7 @@ namespace UnityEngine
         public static int width { get; private set; }
         public static int height { get; private set; }
         public static bool fullScreen { get; set; }
+        public static bool showCursor = true;
 
         public static Resolution[] resolutions
         {
