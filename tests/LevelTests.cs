@@ -148,4 +148,29 @@ public class LevelTests : GameTest
             Assert.Equal(first + second, shipLight.light.intensity, 5);
         }
     }
+
+    [Fact]
+    public void AfterThePodAndDoneTheLightIsOffUntilARocketFires()
+    {
+        StartLevel();
+        Light light = GameObject.Find("ShipLight").light;
+        Program.Run("hold space 100");
+        ClickOn("Done");
+        EngineHost.Frame();
+        Assert.False(light.enabled);
+        Program.Run("hold space 5");
+        Assert.True(light.enabled);
+    }
+
+    [Fact]
+    public void CursorIsHiddenInTheLevelAfterThePodsBuilderAndShownInTheMenu()
+    {
+        StartLevel();
+        Program.Run("hold space 100");
+        ClickOn("Done");
+        Assert.False(Screen.showCursor);
+        Application.LoadLevel(1);
+        EngineHost.Frames(2);
+        Assert.True(Screen.showCursor);
+    }
 }
