@@ -181,17 +181,19 @@ public class ShipBuilderGui
             saveDialog.OnCanceled += delegate { saving = false; };
         }
         saving = true;
-        saveDialog.ShowSaveDialog(shipBuilder, Controller.GetCurrentBlueprint());
+        saveDialog.ShowSaveDialog(shipBuilder, Controller.GetCurrentBlueprint().Clone());
     }
 
     /// <summary>
-    /// The dialog has named the current blueprint and written it; that is now the safe copy.
+    /// The dialog has written a copy of the current blueprint under the name; the current blueprint
+    /// takes the name and is now the safe copy.
     /// </summary>
     private void ShipSaved(string shipName)
     {
         saving = false;
         lastFilename = shipName;
         ShipBlueprint current = Controller.GetCurrentBlueprint();
+        current.Name = shipName;
         current.Saved = true;
         safeCopy = current.Clone();
     }

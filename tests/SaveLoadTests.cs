@@ -166,6 +166,21 @@ public class SaveLoadTests : DialogTest
         Assert.Empty(EngineHost.Errors);
     }
 
+    [Fact]
+    public void TwoSavesUnderTwoNamesKeepBothInTheCloud()
+    {
+        Steamworks.SteamAPI.RunningForTests = true;
+        CloudFile.Initialize();
+        OpenSaveFromBuilder();
+        TypeInField("Alpha");
+        Press("Save the ship under this name");
+        Press("Save");
+        TypeInField("Beta");
+        Press("Save the ship under this name");
+        Assert.Equal(new[] { "DefaultShip", "Alpha", "Beta" }, ShipBlueprint.LoadShips().Select(s => s.Name));
+        Assert.Empty(EngineHost.Errors);
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
