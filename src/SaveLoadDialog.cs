@@ -599,9 +599,10 @@ public class SaveLoadDialog
 
     private void SaveShip()
     {
-        // The file name is the field text at the moment of saving. The field allows only basic
+        // The file name is the field text at the moment of saving, or the selected ship's own name,
+        // whatever case was typed, when it is overwritten. The field allows only basic
         // alphanumerics, up to 25 characters.
-        string name = guiShipNameField.text;
+        string name = (selectedItem != null) ? selectedItem.Blueprint.Name : guiShipNameField.text;
         shipToSave.Name = name;
         ShipBlueprint.SaveShip(shipToSave);
 

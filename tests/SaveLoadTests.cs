@@ -182,6 +182,24 @@ public class SaveLoadTests : DialogTest
     }
 
     [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AnOverwriteTypedInOtherCaseReplacesTheSelectedShip(bool steam)
+    {
+        Steamworks.SteamAPI.RunningForTests = steam;
+        CloudFile.Initialize();
+        StoreShips(Ship("Gamma", 1));
+        OpenSaveFromBuilder();
+        TypeInField("gamma");
+        Assert.Equal("DefaultShip, Gamma on", Rows());
+        Press("Save the ship under this name");
+        Press("Yes");
+        Assert.Equal(new[] { "DefaultShip", "Gamma" }, ShipBlueprint.LoadShips().Select(s => s.Name));
+        Assert.Equal(6, ModuleCount(ShipBlueprint.LoadShip("Gamma")));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Theory]
     [InlineData(true)]
     [InlineData(false)]
     public void OnlyTheCloudLimitsTheNumberOfShips(bool steam)
