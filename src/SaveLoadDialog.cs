@@ -655,9 +655,9 @@ public class SaveLoadDialog
         if (selectedItem.IsDefaultShip) // the default ship cannot be deleted
             return;
         ShipBlueprint.DeleteShip(selectedItem.Blueprint.Name);
-        // The selection is cleared before the list is rebuilt. The old ListItem belongs to buttons
-        // that are about to be destroyed.
-        selectedItem = null;
+        // The selection, its preview and its buttons are cleared before the list is rebuilt. The
+        // old ListItem belongs to buttons that are about to be destroyed.
+        SetSelectedItem(null);
         ReloadShips();
     }
 

@@ -134,6 +134,8 @@ public class SaveLoadTests : DialogTest
         Press("Yes");
         Assert.False(File.Exists("Ships/Arrow.ship"));
         Assert.Equal("DefaultShip", Rows());
+        Assert.Null(EngineHost.Drawn.Find(c => c.Style == "BoxWindow" && c.Image != null));
+        Assert.False(Find("Pick a saved ship to delete").Enabled);
         Assert.Empty(EngineHost.Errors);
     }
 
