@@ -43,15 +43,11 @@ public class RepairPod : MonoBehaviour
     }
 
     /// <summary>
-    /// Centres the ship's camera on the builder's grid and opens the builder over the scene as
-    /// the camera sees it.
+    /// Opens the builder over the scene as the ship's camera sees it.
     /// </summary>
     private void Enter(ShipIdentifier ship)
     {
-        Camera camera = ship.FollowingCamera.camera;
-        Vector3 grid = ShipBuilder.Grid.transform.position;
-        camera.transform.position = new Vector3(grid.x, grid.y, camera.transform.position.z);
-        RenderTexture background = ShipBuilder.RenderBackgroundImage(camera);
+        RenderTexture background = ShipBuilder.RenderBackgroundImage(ship.FollowingCamera.camera);
         EvtWidgetManager.RemoveAllWidgets();
         ShipBuilder.EnterBuilderMode(this, ship, null, background);
     }

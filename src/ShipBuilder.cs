@@ -285,6 +285,8 @@ public class ShipBuilder : MonoBehaviour
         followingCamera = null;
         activeCamera = Camera.main;
         activeCamera.orthographic = true;
+        // The camera is centred on the grid, wherever the menu left it; the menu puts it back.
+        activeCamera.transform.position = new Vector3(Grid.transform.position.x, Grid.transform.position.y, activeCamera.transform.position.z);
         // Reset to false on exit, so unlimited modules never carries over into a later session.
         ModuleTracker.UnlimitedModules = unlimitedModules;
 
@@ -366,6 +368,7 @@ public class ShipBuilder : MonoBehaviour
         activeCamera = followingCamera.gameObject.camera;
         activeCamera.backgroundColor = BackgroundColor;
         activeCamera.orthographic = true;
+        activeCamera.transform.position = new Vector3(Grid.transform.position.x, Grid.transform.position.y, activeCamera.transform.position.z);
     }
 
     /// <summary>

@@ -103,12 +103,14 @@ public class SaveLoadTests : DialogTest
         Press("DefaultShip");
         Press("Fly this ship in the next level");
         Assert.Equal("DefaultShip", AutomaticShipLoader.ShipToUseInNextLevel.Name);
+        EngineHost.Frames(30);
         Find("Show timer");
         Press("Select Ship");
         Assert.Equal("DefaultShip on, Greedy", Rows());
         Press("Edit the ship in Ship-O-Matic");
         ClickOn("RocketSmall: 1 left");
         Vector3 cell = Camera.main.WorldToScreenPoint(GameObject.Find("Grid").transform.position + ShipBuilderGrid.GetWorldOffset(new Point(0, -2)));
+        Assert.True(new Rect(0f, 0f, Screen.width, Screen.height).Contains(cell), "The cell is out of view");
         Click(cell.x, Screen.height - cell.y);
         Press("Done");
         EngineHost.Frames(40);
