@@ -599,9 +599,10 @@ public class SaveLoadDialog
 
     private void SaveShip()
     {
-        // The file name is the field text at the moment of saving. The field allows only basic
+        // The file name is the field text at the moment of saving, or the selected ship's own name,
+        // whatever case was typed, when it is overwritten. The field allows only basic
         // alphanumerics, up to 25 characters.
-        string name = guiShipNameField.text;
+        string name = (selectedItem != null) ? selectedItem.Blueprint.Name : guiShipNameField.text;
         shipToSave.Name = name;
         ShipBlueprint.SaveShip(shipToSave);
 
@@ -654,9 +655,9 @@ public class SaveLoadDialog
         if (selectedItem.IsDefaultShip) // the default ship cannot be deleted
             return;
         ShipBlueprint.DeleteShip(selectedItem.Blueprint.Name);
-        // The selection is cleared before the list is rebuilt. The old ListItem belongs to buttons
-        // that are about to be destroyed.
-        selectedItem = null;
+        // The selection, its preview and its buttons are cleared before the list is rebuilt. The
+        // old ListItem belongs to buttons that are about to be destroyed.
+        SetSelectedItem(null);
         ReloadShips();
     }
 

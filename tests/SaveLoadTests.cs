@@ -103,12 +103,14 @@ public class SaveLoadTests : DialogTest
         Press("DefaultShip");
         Press("Fly this ship in the next level");
         Assert.Equal("DefaultShip", AutomaticShipLoader.ShipToUseInNextLevel.Name);
+        EngineHost.Frames(30);
         Find("Show timer");
         Press("Select Ship");
         Assert.Equal("DefaultShip on, Greedy", Rows());
         Press("Edit the ship in Ship-O-Matic");
         ClickOn("RocketSmall: 1 left");
         Vector3 cell = Camera.main.WorldToScreenPoint(GameObject.Find("Grid").transform.position + ShipBuilderGrid.GetWorldOffset(new Point(0, -2)));
+        Assert.True(new Rect(0f, 0f, Screen.width, Screen.height).Contains(cell), "The cell is out of view");
         Click(cell.x, Screen.height - cell.y);
         Press("Done");
         EngineHost.Frames(40);
@@ -134,6 +136,8 @@ public class SaveLoadTests : DialogTest
         Press("Yes");
         Assert.False(File.Exists("Ships/Arrow.ship"));
         Assert.Equal("DefaultShip", Rows());
+        Assert.Null(EngineHost.Drawn.Find(c => c.Style == "BoxWindow" && c.Image != null));
+        Assert.False(Find("Pick a saved ship to delete").Enabled);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -163,6 +167,39 @@ public class SaveLoadTests : DialogTest
         ShipBlueprint current = GameObject.Find("ShipBuilder").GetComponent<ShipBuilder>().Controller.GetCurrentBlueprint();
         Assert.True(current.Saved);
         Assert.Equal("Hopper", current.Name);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TwoSavesUnderTwoNamesKeepBothInTheCloud()
+    {
+        Steamworks.SteamAPI.RunningForTests = true;
+        CloudFile.Initialize();
+        OpenSaveFromBuilder();
+        TypeInField("Alpha");
+        Press("Save the ship under this name");
+        Press("Save");
+        TypeInField("Beta");
+        Press("Save the ship under this name");
+        Assert.Equal(new[] { "DefaultShip", "Alpha", "Beta" }, ShipBlueprint.LoadShips().Select(s => s.Name));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AnOverwriteTypedInOtherCaseReplacesTheSelectedShip(bool steam)
+    {
+        Steamworks.SteamAPI.RunningForTests = steam;
+        CloudFile.Initialize();
+        StoreShips(Ship("Gamma", 1));
+        OpenSaveFromBuilder();
+        TypeInField("gamma");
+        Assert.Equal("DefaultShip, Gamma on", Rows());
+        Press("Save the ship under this name");
+        Press("Yes");
+        Assert.Equal(new[] { "DefaultShip", "Gamma" }, ShipBlueprint.LoadShips().Select(s => s.Name));
+        Assert.Equal(6, ModuleCount(ShipBlueprint.LoadShip("Gamma")));
         Assert.Empty(EngineHost.Errors);
     }
 
