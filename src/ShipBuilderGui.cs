@@ -42,7 +42,6 @@ public class ShipBuilderGui
         this.skin = skin;
         ShipBlueprint current = Controller.GetCurrentBlueprint();
         safeCopy = current.Clone();
-        lastFilename = current.Saved ? current.Name : null;
 
         SBGUIButtons buttons = settings.ButtonLayout;
         topPanel = CreatePanel(settings.TopPanelLayout);
@@ -190,7 +189,6 @@ public class ShipBuilderGui
     private void ShipSaved(string shipName)
     {
         saving = false;
-        lastFilename = shipName;
         ShipBlueprint current = Controller.GetCurrentBlueprint();
         current.Saved = true;
         safeCopy = current.Clone();

@@ -32,11 +32,6 @@ public class ShipModuleBlueprint : IEquatable<ShipModuleBlueprint>
 
     #region Properties
 
-    public string Theme
-    {
-        get { return theme; }
-    }
-
     public string Name
     {
         get { return name; }
@@ -67,16 +62,6 @@ public class ShipModuleBlueprint : IEquatable<ShipModuleBlueprint>
     public bool Equals(ShipModuleBlueprint other)
     {
         return ModuleEquals(other) && keyBinding == other.keyBinding;
-    }
-
-    public override bool Equals(object obj)
-    {
-        return Equals(obj as ShipModuleBlueprint);
-    }
-
-    public override int GetHashCode()
-    {
-        return (theme + ":" + name).GetHashCode() ^ (int)rotation;
     }
 
     /// <summary>
