@@ -7,14 +7,10 @@ public static class MementoManager
 {
     /// <summary>
     /// A Breakable gets a BreakableMemento, which keeps the transform too; any other object a plain
-    /// Memento. An object that already has a memento keeps it.
+    /// Memento.
     /// </summary>
     public static void ApplyMenentosToObject(GameObject target)
     {
-        if (target.GetComponent<Memento>() != null)
-        {
-            return;
-        }
         if (target.GetComponent<Breakable>() != null)
         {
             target.AddComponent<BreakableMemento>();

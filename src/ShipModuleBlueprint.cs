@@ -103,10 +103,6 @@ public class ShipModuleBlueprint : IEquatable<ShipModuleBlueprint>
     private GameObject Instantiate(string folder, Transform parent)
     {
         UnityEngine.Object prefab = Resources.Load(folder + theme + "/" + name, typeof(GameObject));
-        if (prefab == null)
-        {
-            throw new ArgumentException("No module named " + theme + ":" + name);
-        }
         GameObject module = (GameObject)UnityEngine.Object.Instantiate(prefab, parent.position, parent.rotation);
         module.transform.parent = parent;
         return module;

@@ -40,10 +40,6 @@ public class Sound : MonoBehaviour
 
     public void Play()
     {
-        if (ClipList == null || ClipList.Length == 0)
-        {
-            return;
-        }
         audio.clip = ClipList[random.Next(ClipList.Length)];
         audio.loop = IsMusic;
         audio.volume = Volume;
