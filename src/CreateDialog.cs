@@ -79,7 +79,12 @@ public class CreateDialog
                 Profiles.CopyProfile(profileToCopy, nameField.text, false);
             }
         }
-        catch (Exception e) when (e is ArgumentException || e is InvalidOperationException)
+        catch (ArgumentException e)
+        {
+            GUIDialogs.MessageDialog.Show(null, e.Message, "OK");
+            return;
+        }
+        catch (InvalidOperationException e)
         {
             GUIDialogs.MessageDialog.Show(null, e.Message, "OK");
             return;
