@@ -104,7 +104,6 @@ namespace UnityEngine
     public sealed class Light : Behaviour
     {
         public float intensity = 1f;
-        public Color color = Color.white;
     }
 
     /// <summary>Integrates the forces added to it once per fixed step; turns only around z.</summary>
@@ -166,7 +165,6 @@ namespace UnityEngine
     public sealed class ParticleEmitter : Component
     {
         public bool emit = true;
-        public bool enabled = true;
     }
 
     public class Texture : Object
@@ -180,12 +178,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         internal Texture2D() { }
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     /// <summary>Holds the names of the renderers a camera last rendered into it.</summary>
@@ -195,21 +187,17 @@ namespace UnityEngine
         public RenderTextureFormat format;
         public bool useMipMap;
         public bool isPowerOfTwo;
-        public int depth;
-        private bool created;
 
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
 
-        public bool Create() { created = true; return true; }
+        public bool Create() { return true; }
 
         public void Release()
         {
-            created = false;
             Rendered.Clear();
         }
     }

@@ -112,7 +112,6 @@ namespace UnityEngine
             if (compact.Length == 1 && char.IsDigit(compact[0])) return KeyCode.Alpha0 + (compact[0] - '0');
             if (Enum.TryParse(compact, true, out key) && !char.IsDigit(compact[0])) return key;
             if (Enum.TryParse(compact + "Arrow", true, out key)) return key;
-            if (compact.Equals("enter", StringComparison.OrdinalIgnoreCase)) return KeyCode.Return;
             throw new ArgumentException("Input Key named: " + keyName + " is unknown");
         }
 
@@ -441,8 +440,7 @@ namespace UnityEngine
                 if (c.done || c.steppedFrame == Time.frameCount) continue;
                 if (c.owner.destroyed) { c.done = true; continue; }
                 Coroutine child = c.waitingFor as Coroutine;
-                AsyncOperation operation = c.waitingFor as AsyncOperation;
-                if ((child != null && !child.done) || (operation != null && !operation.isDone)) continue;
+                if (child != null && !child.done) continue;
                 Step(c);
             }
             coroutines.RemoveAll(c => c.done);

@@ -15,9 +15,9 @@ namespace UnityEngine
     }
 
     public enum QualityLevel { Fastest, Fast, Simple, Good, Beautiful, Fantastic }
-    public enum CameraClearFlags { Skybox, Color, Solid = Color, Depth, Nothing }
-    public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf }
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum CameraClearFlags { Skybox, Color, Solid = Color }
+    public enum RenderTextureFormat { ARGB32 }
+    public enum FilterMode { Bilinear }
 
     public enum TextAnchor
     {
@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         internal readonly Type[] types;
         public RequireComponent(Type requiredComponent) { types = new[] { requiredComponent }; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { types = new[] { requiredComponent, requiredComponent2 }; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -179,8 +179,7 @@ namespace UnityEngine
             {
                 foreach (char c in EngineHost.typed)
                 {
-                    if (c == '\b') { if (text.Length > 0) text = text.Substring(0, text.Length - 1); }
-                    else if (maxLength < 0 || text.Length < maxLength) text += c;
+                    if (maxLength < 0 || text.Length < maxLength) text += c;
                 }
                 EngineHost.typed = string.Empty;
             }
@@ -261,7 +260,6 @@ namespace UnityEngine
     public class GUIStyleState
     {
         public Color textColor = Color.black;
-        public Texture background;
     }
 
     /// <summary>Measures text with fixed metrics: each character is half the font size wide, each
@@ -280,7 +278,7 @@ namespace UnityEngine
         public GUIStyle(GUIStyle other)
         {
             name = other.name;
-            normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
+            normal = new GUIStyleState { textColor = other.normal.textColor };
             padding = new RectOffset(other.padding.left, other.padding.right, other.padding.top, other.padding.bottom);
             alignment = other.alignment;
             wordWrap = other.wordWrap;

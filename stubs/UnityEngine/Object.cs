@@ -26,7 +26,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         /// <summary>Destroys the object at the end of the frame.</summary>
         public static void Destroy(Object obj) { if (!ReferenceEquals(obj, null)) EngineHost.pendingDestroy.Add(obj); }
@@ -66,8 +65,6 @@ namespace UnityEngine
         internal bool persistent;
         internal bool live;
         private Transform transformComponent;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, true) { }
 

@@ -68,7 +68,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return EngineHost.keysHeld.Contains(key) || (key == KeyCode.Mouse0 && EngineHost.mouseDown); }
         public static bool GetKey(string name) { return GetKey(EngineHost.ParseKey(name)); }
         public static bool GetKeyDown(KeyCode key) { return EngineHost.keysDown.Contains(key) || (key == KeyCode.Mouse0 && EngineHost.mouseDown); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(EngineHost.ParseKey(name)); }
         public static bool anyKeyDown { get { return EngineHost.keysDown.Count > 0 || EngineHost.mouseDown; } }
 
         /// <summary>Pixels from the bottom left of the screen, as in Unity.</summary>
