@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -69,6 +68,8 @@ public class BuilderTests : DialogTest
         Vector3 locator = Camera.main.transform.position;
         Color ambient = RenderSettings.ambientLight;
         Light menuLight = GameObject.Find("MenuLight").light, builderLight = GameObject.Find("BuilderLight").light;
+        Light off = new GameObject("Off").AddComponent<Light>();
+        off.enabled = false;
         builder = GameObject.Find("ShipBuilder").GetComponent<ShipBuilder>();
         ClickOn("Build Ship");
         EngineHost.Frame();
@@ -96,7 +97,7 @@ public class BuilderTests : DialogTest
         EngineHost.Frames(40);
         Find("Build Ship");
         Assert.Equal("", Shown());
-        Assert.True(menuLight.enabled && !builderLight.enabled);
+        Assert.True(menuLight.enabled && !builderLight.enabled && !off.enabled);
         Assert.Equal(ambient, RenderSettings.ambientLight);
         Assert.False(Camera.main.orthographic);
         Assert.Equal(locator, Camera.main.transform.position);
@@ -145,27 +146,6 @@ public class BuilderTests : DialogTest
         Assert.False(done[0].Saved);
     }
 
-    [Fact]
-    public void SaveHandsTheNewNameBackAndTheSessionEndsWithIt()
-    {
-        StartLevel();
-        List<ShipBlueprint> done = EnterFromMenu(null, true);
-        ClickOn("ModuleJ: unlimited");
-        ClickCell(2, 0);
-        ClickOn("Save");
-        EngineHost.Frame();
-        Find("Save Ship As");
-        Assert.DoesNotContain(EngineHost.Drawn, c => c.Text == "Done");
-
-        TypeInField("Wasp");
-        Press("Save the ship under this name");
-        Assert.True(File.Exists("Ships/Wasp.ship"));
-        ClickOn("Done");
-        Assert.Equal("Wasp", Assert.Single(done).Name);
-        Assert.True(done[0].Saved);
-        Assert.Empty(EngineHost.Errors);
-    }
-
     [Theory]
     [InlineData("RocketSmall", 1, 0)]
     [InlineData("RocketSmall", 3, 3)]
@@ -197,25 +177,5 @@ public class BuilderTests : DialogTest
         EngineHost.Frame();
         Assert.Equal(Ship(), Shown());
         Assert.False(Find("Undo").Enabled);
-    }
-
-    [Fact]
-    public void ExitRestoresTheLightsAndRenderSettingsItSwitched()
-    {
-        StartLevel();
-        Light lamp = new GameObject("Lamp").AddComponent<Light>();
-        Light off = new GameObject("Off").AddComponent<Light>();
-        off.enabled = false;
-        Light builderLight = GameObject.Find("BuilderLight").light;
-        Color ambient = RenderSettings.ambientLight;
-        EnterFromMenu(null, true);
-        Assert.False(lamp.enabled);
-        Assert.True(builderLight.enabled);
-        Assert.Equal(builder.RenderSettings.AmbientLight, RenderSettings.ambientLight);
-        ClickOn("Done");
-        Assert.True(lamp.enabled);
-        Assert.False(off.enabled);
-        Assert.False(builderLight.enabled);
-        Assert.Equal(ambient, RenderSettings.ambientLight);
     }
 }

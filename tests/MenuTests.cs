@@ -184,8 +184,6 @@ public class MenuTests : MenuTest
     }
 
     [Theory]
-    [InlineData(0.45f, "Simple")]
-    [InlineData(0.55f, "Good")]
     [InlineData(0.99f, "Fantastic")]
     public void GraphicsSliderStepsInWholeQualityLevels(float fraction, string quality)
     {

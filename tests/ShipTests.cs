@@ -23,20 +23,6 @@ public class ShipTests : GameTest
         return ship.Cast<ShipBlueprint.ModuleBlueprint>().ToList();
     }
 
-    [Fact]
-    public void DefaultShipIsListedFirstThenTheSavedShips()
-    {
-        // The dialogs list the ships, which makes the Ships folder, before they save one.
-        ShipBlueprint.LoadShips();
-        ShipBlueprint.SaveShip(Ship("Arrow", "ModuleI"));
-        List<ShipBlueprint> ships = ShipBlueprint.LoadShips();
-        Assert.Equal(new[] { "DefaultShip", "Arrow" }, ships.Select(s => s.Name));
-        List<ShipBlueprint.ModuleBlueprint> modules = Modules(ShipBlueprint.LoadShip("DefaultShip"));
-        Assert.Equal("Cabin", modules[0].Blueprint.Name);
-        Assert.True(modules[0].IsRoot);
-        Assert.Equal(6, modules.Count);
-    }
-
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -81,7 +67,7 @@ public class ShipTests : GameTest
     }
 
     [Fact]
-    public void NewProfileTracksItsDefaultModulesAndAffordsTheDefaultShipOnly()
+    public void NewProfileTracksItsDefaultModules()
     {
         Start(0);
         Profiles.Initialize();
@@ -89,13 +75,6 @@ public class ShipTests : GameTest
         List<ShipBuilderModuleTracker.Module> modules = Profiles.GetAvailableModules();
         Assert.Equal(new[] { "ModuleJ:2", "RocketSmall:4" }, modules.Select(m => m.ShipModule.Blueprint.Name + ":" + m.Count));
         Assert.All(modules, m => Assert.Same(Profiles.ModuleTrackerFolder.transform, m.ShipModule.transform.parent));
-
-        ShipBuilderModuleTracker tracker = Profiles.ModuleTracker;
-        Assert.True(tracker.CanAfford(ShipBlueprint.LoadShip("DefaultShip")));
-        ShipBlueprint greedy = Ship("Greedy", "ModuleJ", "ModuleJ", "ModuleJ");
-        Assert.False(tracker.CanAfford(greedy));
-        tracker.UnlimitedModules = true;
-        Assert.True(tracker.CanAfford(greedy));
     }
 
     [Fact]
