@@ -177,7 +177,6 @@ namespace UnityEngine
     /// <summary>A blank placeholder image with a name and a size.</summary>
     public class Texture2D : Texture
     {
-        internal Texture2D() { }
     }
 
     /// <summary>Holds the names of the renderers a camera last rendered into it.</summary>
