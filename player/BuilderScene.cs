@@ -20,7 +20,6 @@ public static partial class Scenes
         builder.Controller = controller;
         builder.Grid = grid;
         builder.BackgroundObject = background.transform;
-        builder.GeneratedObjectsFolder = Create("GeneratedObjects", position, root.transform);
         builder.BackgroundColor = new Color(0.1f, 0.1f, 0.2f);
         builder.EnterSound = CreateSound("EnterSound", root.transform, "Enter");
         builder.ConfirmSound = CreateSound("ConfirmSound", root.transform, "Confirm");

@@ -7,7 +7,7 @@ public static partial class Scenes
     /// crate that keeps its memento, and a repair pod with its ship builder 12 units above the
     /// start, where the default ship flies into it with `hold space 100`.
     /// </summary>
-    private static void BuildLevel(int number)
+    private static void BuildLevel()
     {
         Camera camera = Create("MainCamera", new Vector3(0f, 0f, -30f)).AddComponent<Camera>();
         camera.orthographicSize = 22f;

@@ -17,8 +17,7 @@ public static partial class Scenes
         EngineHost.RegisterScene(1, "MainMenu", BuildMainMenu);
         for (int level = 1; level <= Profiles.TotalLevelCount; level++)
         {
-            int number = level;
-            EngineHost.RegisterScene(level + 1, "Level_" + level + "_Art", () => BuildLevel(number));
+            EngineHost.RegisterScene(level + 1, "Level_" + level + "_Art", BuildLevel);
         }
         EngineHost.RegisterScene(LevelIntroIndex, "LevelIntroText", BuildLevelIntro);
         EngineHost.RegisterScene(MovieIndex, "Level1Movie", () => Create("MainCamera", Vector3.zero).AddComponent<Camera>());
