@@ -32,11 +32,6 @@ public class ShipModuleBlueprint : IEquatable<ShipModuleBlueprint>
 
     #region Properties
 
-    public string Theme
-    {
-        get { return theme; }
-    }
-
     public string Name
     {
         get { return name; }
@@ -67,16 +62,6 @@ public class ShipModuleBlueprint : IEquatable<ShipModuleBlueprint>
     public bool Equals(ShipModuleBlueprint other)
     {
         return ModuleEquals(other) && keyBinding == other.keyBinding;
-    }
-
-    public override bool Equals(object obj)
-    {
-        return Equals(obj as ShipModuleBlueprint);
-    }
-
-    public override int GetHashCode()
-    {
-        return (theme + ":" + name).GetHashCode() ^ (int)rotation;
     }
 
     /// <summary>
@@ -118,10 +103,6 @@ public class ShipModuleBlueprint : IEquatable<ShipModuleBlueprint>
     private GameObject Instantiate(string folder, Transform parent)
     {
         UnityEngine.Object prefab = Resources.Load(folder + theme + "/" + name, typeof(GameObject));
-        if (prefab == null)
-        {
-            throw new ArgumentException("No module named " + theme + ":" + name);
-        }
         GameObject module = (GameObject)UnityEngine.Object.Instantiate(prefab, parent.position, parent.rotation);
         module.transform.parent = parent;
         return module;

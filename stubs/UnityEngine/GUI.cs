@@ -186,8 +186,7 @@ namespace UnityEngine
             {
                 foreach (char c in EngineHost.typed)
                 {
-                    if (c == '\b') { if (text.Length > 0) text = text.Substring(0, text.Length - 1); }
-                    else if (maxLength < 0 || text.Length < maxLength) text += c;
+                    if (maxLength < 0 || text.Length < maxLength) text += c;
                 }
                 EngineHost.typed = string.Empty;
             }
@@ -266,7 +265,6 @@ namespace UnityEngine
     public class GUIStyleState
     {
         public Color textColor = Color.black;
-        public Texture background;
     }
 
     /// <summary>Measures text with fixed metrics: each character is half the font size wide, each
@@ -285,7 +283,7 @@ namespace UnityEngine
         public GUIStyle(GUIStyle other)
         {
             name = other.name;
-            normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
+            normal = new GUIStyleState { textColor = other.normal.textColor };
             padding = new RectOffset(other.padding.left, other.padding.right, other.padding.top, other.padding.bottom);
             alignment = other.alignment;
             wordWrap = other.wordWrap;
