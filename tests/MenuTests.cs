@@ -195,14 +195,13 @@ public class MenuTests : MenuTest
         Assert.True(EngineHost.QuitRequested);
     }
 
-    [Theory]
-    [InlineData(0.99f, "Fantastic")]
-    public void GraphicsSliderStepsInWholeQualityLevels(float fraction, string quality)
+    [Fact]
+    public void GraphicsSliderStepsInWholeQualityLevels()
     {
         EnterMain();
         ClickOn("Settings");
-        ClickAlong("Scrollbar", 0, fraction);
-        Find(quality);
+        ClickAlong("Scrollbar", 0, 0.99f);
+        Find("Fantastic");
     }
 
     [Fact]

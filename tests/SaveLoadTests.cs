@@ -110,7 +110,7 @@ public class SaveLoadTests : DialogTest
         Press("Edit the ship in Ship-O-Matic");
         ClickOn("RocketSmall: 1 left");
         Vector3 cell = Camera.main.WorldToScreenPoint(GameObject.Find("Grid").transform.position + ShipBuilderGrid.GetWorldOffset(new Point(0, -2)));
-        Assert.True(new Rect(0f, 0f, Screen.width, Screen.height).Contains(cell), "The cell is out of view");
+        Assert.True(new Rect(0f, 0f, Screen.width, Screen.height).Contains(new Vector2(cell.x, cell.y)), "The cell is out of view");
         Click(cell.x, Screen.height - cell.y);
         Press("Done");
         EngineHost.Frames(40);
