@@ -77,6 +77,7 @@ public static class Program
             if (c.Value != null) text.Append(" value=" + c.Value);
             if (!c.Enabled) text.Append(" disabled");
             if (c.Alpha < 1f) text.Append(" alpha=" + Number(c.Alpha));
+            if (c.Tint.r < 1f || c.Tint.g < 1f || c.Tint.b < 1f) text.Append(" tint=" + Number(c.Tint.r) + "," + Number(c.Tint.g) + "," + Number(c.Tint.b));
             text.Append("\n");
         }
         Camera camera = Camera.main;

@@ -162,6 +162,7 @@ public class LevelIntroText
 			SetString();
 			
 			guiDoneText.enabled = true;
+			sound.Stop();
 		}
 	}
 	

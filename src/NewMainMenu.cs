@@ -25,7 +25,7 @@ public class NewMainMenu : MonoBehaviour
     private float mTransitionTimer;
     public float mTransitionTime;
     private bool mTransitionSlow;
-    private Color mTransitionColor;
+    private Color mTransitionColor = Color.white;
     private float mTransitionSlowSpeed;
     public float mTransitionSlowTime;
     private Vector3 mTransitionStartPos;

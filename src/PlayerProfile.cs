@@ -292,8 +292,8 @@ public class PlayerProfile
             int seconds = reader.ReadInt32();
             // The file stores hundredths of a second, so a stored 45 becomes 450 ms.
             int miliseconds = reader.ReadInt32() * 10;
-            // Only minutes, seconds and hundredths are stored, so hours and days are lost: a
-            // 1:02:03.456 run comes back as 2:03.450.
+            // Only minutes, seconds and hundredths are stored, the hours inside the minutes: a
+            // 1:02:03.456 run comes back as 1:02:03.450.
             profile.completedLevels.Add(levelId, new TimeSpan(0, 0, minutes, seconds, miliseconds));
         }
 
@@ -354,8 +354,8 @@ public class PlayerProfile
         foreach (KeyValuePair<int, TimeSpan> pair in completedLevels)
         {
             writer.Write(pair.Key);
-            // Minutes drops whole hours, so any time of an hour or more is saved truncated.
-            writer.Write(pair.Value.Minutes);
+            // Whole minutes, hours included; loading turns them back into hours and minutes.
+            writer.Write((int)pair.Value.TotalMinutes);
             writer.Write(pair.Value.Seconds);
             
             // Stored as hundredths of a second.

@@ -165,7 +165,7 @@ public class ResultsScreen : MonoBehaviour {
 		
 		// Time is stored outside the GUI components because format is a little complex.
 		string timeFormatted = string.Format("{0:00}:{1:00}:{2:00}", 
-		                                     completionTime.Minutes, completionTime.Seconds, completionTime.Milliseconds / 10);
+		                                     (int)completionTime.TotalMinutes, completionTime.Seconds, completionTime.Milliseconds / 10);
 		
 		// Set our content.
 		guiWindowFrame.content	 = GUIContent.none;

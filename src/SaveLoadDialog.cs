@@ -465,9 +465,10 @@ public class SaveLoadDialog
             // we need new renderTexture if the size of preview has changed
             if (previewRenderTexture != null)
             {
-                // A new texture is made on every selection, so the old one is released first to
-                // free its GPU memory.
+                // A new texture is made on every selection, so the old one is released and
+                // destroyed first to free its GPU memory.
                 previewRenderTexture.Release();
+                UnityEngine.Object.Destroy(previewRenderTexture);
             }
             // A 24-bit depth buffer is needed so the ship's parts are depth-sorted in the preview.
             previewRenderTexture = new RenderTexture(width, height, 24);

@@ -100,6 +100,8 @@ public class ShipBuilder : MonoBehaviour
             throw new ArgumentNullException("background");
         }
 
+        // A callback left from an earlier menu session must not run for this pod session.
+        buildingDoneCallback = null;
         activeTutorial = tutorial;
 
         this.background = background;

@@ -109,6 +109,8 @@ public class BuilderTests : DialogTest
     public void RepairPodOpensForTheArrivingShipAndBuildsTheEditedShipThere()
     {
         StartLevel();
+        List<ShipBlueprint> done = EnterFromMenu(null, false);
+        Key(KeyCode.Escape);
         Program.Run("hold space 100");
         Assert.True(builder.InBuildMode);
         Assert.Empty(Object.FindObjectsOfType(typeof(ShipIdentifier)));
@@ -126,6 +128,7 @@ public class BuilderTests : DialogTest
         Assert.Equal(new Vector3(0f, 17f, 0f), ship.transform.position);
         Assert.Same(ship.transform, Camera.main.GetComponent<SmoothCameraFollow>().target);
         Assert.False(Camera.main.orthographic);
+        Assert.Single(done);
         EngineHost.Frame();
         Assert.Empty(EngineHost.Drawn);
         Assert.Empty(EngineHost.Errors);

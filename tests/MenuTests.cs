@@ -85,6 +85,7 @@ public class MenuTests : MenuTest
         Assert.Equal(main, Camera.main.transform.position);
         Assert.True(MainShows());
         Assert.DoesNotContain(EngineHost.Drawn, c => c.Text == "Start");
+        Assert.All(EngineHost.Drawn, c => Assert.Equal(Color.white, new Color(c.Tint.r, c.Tint.g, c.Tint.b)));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -140,8 +140,8 @@ public class ProfileTests : DialogTest
         Restart();
         Start(0);
         Profiles.Initialize();
-        // Hundredths are kept and hours dropped.
-        Assert.Equal(new TimeSpan(0, 0, 2, 3, 450), Profiles.GetBestTime(2));
+        // Hundredths and hours are kept.
+        Assert.Equal(new TimeSpan(0, 1, 2, 3, 450), Profiles.GetBestTime(2));
         Assert.Equal(TimeSpan.FromSeconds(40), Profiles.GetBestTime(3));
         Assert.True(Profiles.IsLevelUnlocked(3));
         Assert.False(Profiles.IsLevelCompleted(4));

@@ -27,7 +27,7 @@ public class ResultsTests : DialogTest
     {
         ShowResults(6);
         Find("Chapter 5 results");
-        Find("2/5\n01:05:43");
+        Find("2/5\n61:05:43");
         Assert.Contains(EngineHost.Drawn, c => c.Image == "[Cabin(Clone),ModuleJ(Clone),ModuleJ(Clone),RocketSmall(Clone),RocketSmall(Clone),RocketSmall(Clone)]");
         DrawnControl moduleJ = EngineHost.Drawn.Single(c => c.Image == "[ModuleJ(Clone)]");
         DrawnControl rocket = EngineHost.Drawn.Single(c => c.Image == "[RocketSmall(Clone)]");

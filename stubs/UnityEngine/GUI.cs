@@ -19,6 +19,7 @@ namespace UnityEngine
         public string Value;
         public bool Enabled;
         public float Alpha;
+        public Color Tint;
     }
 
     public static class GUI
@@ -91,7 +92,8 @@ namespace UnityEngine
                 Style = style != null ? style.name : null,
                 Value = value,
                 Enabled = enabled,
-                Alpha = style != null ? color.a * style.normal.textColor.a : color.a
+                Alpha = style != null ? color.a * style.normal.textColor.a : color.a,
+                Tint = color
             };
             drawn.Add(control);
             return control;
