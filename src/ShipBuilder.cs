@@ -144,7 +144,7 @@ public class ShipBuilder : MonoBehaviour
 
     /// <summary>
     /// The blur component lives only for this one render; the returned texture belongs to the
-    /// caller and is later released on exit.
+    /// caller and is later released and destroyed on exit.
     /// </summary>
     public RenderTexture RenderBackgroundImage(Camera activeCamera)
     {
@@ -170,6 +170,7 @@ public class ShipBuilder : MonoBehaviour
     void CleanupBackgroundObject()
     {
         background.Release();
+        Destroy(background);
     }
 
     /// <summary>
