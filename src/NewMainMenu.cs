@@ -960,9 +960,7 @@ public class NewMainMenu : MonoBehaviour
         // The initial value is the index of the current screen resolution, or 0 when it is not in
         // the list. LoadSettings overwrites this value right after it.
         setup.Value = GetResolutionId();
-        EvtDiscreteSlider dsl = DiscreteSlider(setup);
-
-        return dsl;
+        return DiscreteSlider(setup);
     }
 
     private int GetResolutionId()
@@ -1347,8 +1345,7 @@ public class NewMainMenu : MonoBehaviour
     }
     private EvtGroup Chapters(object setup)
     {
-        EvtGroup eg = new EvtGroup();
-        return eg;
+        return new EvtGroup();
     }
     private EvtDiscreteSlider DiscreteSlider(GUIDiscreteSliderSetup setup)
     {

@@ -36,8 +36,7 @@ public struct Point {
 
 	public static Point zero {
 		get {
-			var result = new Point(0, 0);
-			return result;
+			return new Point(0, 0);
 		}
 	}
 
@@ -71,45 +70,21 @@ public struct Point {
 		switch (direction)
 		{
 			case SnapDirection.Right:
-			{
-				var result = new Point(1, 0);
-				return result;
-			}
+				return new Point(1, 0);
 			case SnapDirection.TopRight:
-			{
-				var result = new Point(1, 1);
-				return result;
-			}
+				return new Point(1, 1);
 			case SnapDirection.Top:
-			{
-				var result = new Point(0, 1);
-				return result;
-			}
+				return new Point(0, 1);
 			case SnapDirection.TopLeft:
-			{
-				var result = new Point(-1, 1);
-				return result;
-			}
+				return new Point(-1, 1);
 			case SnapDirection.Left:
-			{
-				var result = new Point(-1, 0);
-				return result;
-			}
+				return new Point(-1, 0);
 			case SnapDirection.BottomLeft:
-			{
-				var result = new Point(-1, -1);
-				return result;
-			}
+				return new Point(-1, -1);
 			case SnapDirection.Bottom:
-			{
-				var result = new Point(0, -1);
-				return result;
-			}
+				return new Point(0, -1);
 			case SnapDirection.BottomRight:
-			{
-				var result = new Point(1, -1);
-				return result;
-			}
+				return new Point(1, -1);
 		}
 		throw new ArgumentException("Invalid enum value");
 	}
@@ -123,30 +98,25 @@ public struct Point {
 	}
 	
 	public static Point operator + (Point lhs, Point rhs) {
-		var result = new Point (lhs.x + rhs.x, lhs.y + rhs.y);
-		return result;
+		return new Point(lhs.x + rhs.x, lhs.y + rhs.y);
 	}
 
 	public static Point operator - (Point lhs, Point rhs) {
-		var result = new Point(lhs.x - rhs.x, lhs.y - rhs.y);
-		return result;
+		return new Point(lhs.x - rhs.x, lhs.y - rhs.y);
 	}
 
 	public static Point operator * (Point lhs, int scalar) {
-		var result = new Point(lhs.x * scalar, lhs.y * scalar);
-		return result;
+		return new Point(lhs.x * scalar, lhs.y * scalar);
 	}
 
 	public static Point operator * (int scalar, Point rhs) {
-		var result = new Point(rhs.x * scalar, rhs.y * scalar);
-		return result;
+		return new Point(rhs.x * scalar, rhs.y * scalar);
 	}
 
 	/// <summary>
 	/// Integer division truncates toward zero, so (-3, 3) / 2 is (-1, 1); a zero scalar throws.
 	/// </summary>
 	public static Point operator /(Point lhs, int scalar) {
-		var result = new Point(lhs.x / scalar, lhs.y / scalar);
-		return result;
+		return new Point(lhs.x / scalar, lhs.y / scalar);
 	}
 }

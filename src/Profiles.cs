@@ -678,8 +678,7 @@ public static class Profiles
     /// <returns></returns>
     private static MemoryStream CloudOpenProfilesFileRead()
     {
-        MemoryStream returnStream = new MemoryStream(CloudFile.ReadFromFile(fileName));
-        return returnStream;
+        return new MemoryStream(CloudFile.ReadFromFile(fileName));
     }
 
     /// <summary>
@@ -688,8 +687,7 @@ public static class Profiles
     /// <returns></returns>
     private static MemoryStream CloudOpenProfilesFileWrite()
     {
-        MemoryStream returnStream = new MemoryStream();
-        return returnStream;
+        return new MemoryStream();
     }
     #endregion
     #endregion

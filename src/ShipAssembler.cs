@@ -77,10 +77,8 @@ public class ShipAssembler {
     
 	private static CompositeBuilder CreateShipObject() {
         // Needs a "Ship" prefab under a Resources folder that has a CompositeBuilder component.
-        string resourceName = "Ship";
-		var compositePrefab = Resources.Load(resourceName);	
-		var gameObject = (GameObject.Instantiate(compositePrefab, Vector3.zero, Quaternion.identity) as GameObject);
-		var compositeBuilder = gameObject.GetComponent(typeof(CompositeBuilder)) as CompositeBuilder;
-		return compositeBuilder;
+		var compositePrefab = Resources.Load("Ship");
+		var gameObject = GameObject.Instantiate(compositePrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		return gameObject.GetComponent(typeof(CompositeBuilder)) as CompositeBuilder;
 	}
 }

@@ -286,13 +286,11 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint> {
 	}
 	
 	private static MemoryStream CloudOpenShipsFileRead() {
-		var fileStream = new MemoryStream(CloudFile.ReadFromFile(shipFileName));
-		return fileStream;
+		return new MemoryStream(CloudFile.ReadFromFile(shipFileName));
 	}
 	
 	private static MemoryStream CloudOpenShipsFileWrite() {
-		var fileStream = new MemoryStream();
-		return fileStream;
+		return new MemoryStream();
 	}
 
 	private void SaveToFile() {
@@ -355,8 +353,7 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint> {
 	}
  
 	public static bool IsReadOnly(string shipName) {
-		bool result = string.Equals(shipName, DefaultShipName, StringComparison.OrdinalIgnoreCase);
-		return result;
+		return string.Equals(shipName, DefaultShipName, StringComparison.OrdinalIgnoreCase);
 	}
 
 	/// <summary>
@@ -426,8 +423,7 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint> {
 			return new MemoryStream(((TextAsset)asset).bytes);
 		}
 		if (File.Exists(fileName)) {
-			FileStream stream = File.OpenRead(fileName);
-			return stream;
+			return File.OpenRead(fileName);
 		}
 		return null;
 	}

@@ -419,9 +419,7 @@ public class ShipBuilder : MonoBehaviour
 
     List<ShipBuilderModuleTracker.Module> UpdateFromProfile()
     {
-        List<ShipBuilderModuleTracker.Module> availableModules = new List<ShipBuilderModuleTracker.Module>();
-    	availableModules = Profiles.GetAvailableModules();
-        return availableModules;
+        return Profiles.GetAvailableModules();
     }
 
     void InitializeTutorial()

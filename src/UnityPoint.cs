@@ -13,7 +13,6 @@ public class UnityPoint {
 	
 	public static implicit operator Point(UnityPoint source)
 	{
-		Point result = new Point(source.x, source.y);
-		return result;
+		return new Point(source.x, source.y);
 	}
 }
