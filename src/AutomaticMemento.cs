@@ -4,7 +4,7 @@ using UnityEngine;
 public class AutomaticMemento : MonoBehaviour {
 		
 	void Awake () {
-		MementoManager.ApplyMenentosToObject(this.gameObject);
+		MementoManager.ApplyMementosToObject(this.gameObject);
 	}
 	
 }

@@ -333,18 +333,18 @@ public class LevelIntroText
 		float doneTextY;
 		
 		// Calculate sizes and position
-		float doneX = EvtWidgetManager.Width / 2;
-		float doneHeadingHeight = guiHeading.style.CalcHeight(guiHeading.content, EvtWidgetManager.Width);
+		float centerX = EvtWidgetManager.Width / 2;
+		float headingHeight = guiHeading.style.CalcHeight(guiHeading.content, EvtWidgetManager.Width);
 		
 		// Heading position
-		this.guiHeading.position = new Rect(0, globalSettings.HeadingPositionY, EvtWidgetManager.Width, doneHeadingHeight);
+		this.guiHeading.position = new Rect(0, globalSettings.HeadingPositionY, EvtWidgetManager.Width, headingHeight);
 		
 		// Image position
-		this.guiImage.position = new Rect(doneX - settings.Image.width / 2, globalSettings.ImagePositionY, settings.Image.width, settings.Image.height);
+		this.guiImage.position = new Rect(centerX - settings.Image.width / 2, globalSettings.ImagePositionY, settings.Image.width, settings.Image.height);
 		
 		// Level text size
 		float textHeight = guiLevelText.style.CalcHeight(guiLevelText.content, globalSettings.TextWidth);
-		this.guiLevelText.position = new Rect(doneX - globalSettings.TextWidth / 2, globalSettings.TextPositionY, globalSettings.TextWidth, textHeight);
+		this.guiLevelText.position = new Rect(centerX - globalSettings.TextWidth / 2, globalSettings.TextPositionY, globalSettings.TextWidth, textHeight);
 		
 		// Done text position
 		doneTextX = EvtWidgetManager.Width - globalSettings.DoneText.Width;

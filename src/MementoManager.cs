@@ -9,7 +9,7 @@ public static class MementoManager
     /// A Breakable gets a BreakableMemento, which keeps the transform too; any other object a plain
     /// Memento.
     /// </summary>
-    public static void ApplyMenentosToObject(GameObject target)
+    public static void ApplyMementosToObject(GameObject target)
     {
         if (target.GetComponent<Breakable>() != null)
         {

@@ -220,9 +220,9 @@ public class PlayerProfile
     /// <summary>
     /// Throws KeyNotFoundException when nothing was recorded for the key.
     /// </summary>
-    public ModuleCollectedData GetCollectedParts(int p)
+    public ModuleCollectedData GetCollectedParts(int levelId)
     {
-       return collectedModules[p];
+       return collectedModules[levelId];
     }
 
 	public void PartsCollectedOnLevel(int levelId, int parts)

@@ -555,9 +555,9 @@ public static class Profiles
     /// <summary>
     /// Get the number of module parts collected on a specific level
     /// </summary>
-    public static PlayerProfile.ModuleCollectedData GetCollectedParts(int p)
+    public static PlayerProfile.ModuleCollectedData GetCollectedParts(int levelId)
     {
-        return currentProfile.GetCollectedParts(p);
+        return currentProfile.GetCollectedParts(levelId);
     }
 
     /// <summary>

@@ -425,11 +425,11 @@ public class SaveLoadDialog
     /// </summary>
     private void SelectListButton(EvtToggle buttonToSelect, bool setShipName)
     {
-        if (lastSelcted != null)
+        if (lastSelected != null)
         {
-            lastSelcted.toggleValue = false;
+            lastSelected.toggleValue = false;
         }
-        lastSelcted = buttonToSelect;
+        lastSelected = buttonToSelect;
         if (buttonToSelect != null)
         {
             buttonToSelect.toggleValue = true;
@@ -983,7 +983,7 @@ public class SaveLoadDialog
     private ShipBlueprint shipToSave;
     private Dictionary<EvtToggle, ListItem> listItems;
     private ListItem selectedItem;
-    private EvtToggle lastSelcted;
+    private EvtToggle lastSelected;
     private DialogMode status;
 
     private ShipBuilder shipBuilder;
