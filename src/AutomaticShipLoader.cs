@@ -40,7 +40,7 @@ public class AutomaticShipLoader : MonoBehaviour
 
         if (loaded == null)
         {
-            loaded = ShipBlueprint.LoadShip("DefaultShip");
+            loaded = ShipBlueprint.LoadShip(ShipBlueprint.DefaultShipName);
         }
 
         // The z of the loader's position is dropped, which places the ship on the z = 0 plane.

@@ -236,11 +236,11 @@ public class NewMainMenu : MonoBehaviour
     private void PrepareLatestLevel()
     {
 
-        // The loop counts 14 levels, and profile level ids are offset by 2 from the level index,
-        // so index 0 is profile level 2. Every unlocked level is prepared in turn, so the panel
-        // ends up showing the highest unlocked one. The count must match the 14 used in
-        // BuildScrollViewItems, the LevelInfo size and the PickupCount size.
-        for (int i = 0; i < 14; ++i )
+        // The loop counts Profiles.TotalLevelCount levels, and profile level ids are offset by 2
+        // from the level index, so index 0 is profile level 2. Every unlocked level is prepared in
+        // turn, so the panel ends up showing the highest unlocked one. The count, which
+        // BuildScrollViewItems uses too, must match the LevelInfo size and the PickupCount size.
+        for (int i = 0; i < Profiles.TotalLevelCount; ++i )
         {
             if (Profiles.SelectedProfile != null) 
             {
@@ -778,7 +778,7 @@ public class NewMainMenu : MonoBehaviour
         // ShowMain and after the profile dialog closes; otherwise the buttons would be appended
         // again each time.
         adventureScrollGrid.Items.Clear();
-        for (int i = 0; i < 14; ++i)
+        for (int i = 0; i < Profiles.TotalLevelCount; ++i)
         {
             EvtButtonOverlay newButton = LevelItem(AdventureScreen.ScrollViewItem);
             newButton.content.text = AdventureScreen.LevelInfo[i].Name;

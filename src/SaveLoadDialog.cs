@@ -870,7 +870,7 @@ public class SaveLoadDialog
         // The field takes only basic alphanumerics, up to 25 characters, and those are the
         // characters that reach the saved file name.
         guiShipNameField.basicAlphaNumeric = true;
-        guiShipNameField.maxLength = 25;
+        guiShipNameField.maxLength = ShipBlueprint.MaxShipNameLength;
 
         // add all top-level widgets to our guiWindow
         guiWindow = new EvtWindow();

@@ -299,7 +299,7 @@ public class ShipBuilder : MonoBehaviour
 
         if (blueprint == null)
         {
-            blueprint = ShipBlueprint.LoadShip("DefaultShip");
+            blueprint = ShipBlueprint.LoadShip(ShipBlueprint.DefaultShipName);
         }
 
         // Tutorial sessions always get this name, whether the blueprint was passed in or loaded as
