@@ -19,7 +19,7 @@ public class PlayerProfile
 
     // Collections 
     private Dictionary<string, List<Guid>> acquiredModules;
-	private Dictionary<int, PlayerProfile.ModuleCollectedData> collectedModules;
+	private Dictionary<int, ModuleCollectedData> collectedModules;
     private Dictionary<int, TimeSpan> completedLevels;
     private Dictionary<int, int> unlockedLevels;
 
@@ -32,7 +32,7 @@ public class PlayerProfile
         acquiredModules = new Dictionary<string, List<Guid>>();
         completedLevels = new Dictionary<int, TimeSpan>();
         unlockedLevels = new Dictionary<int, int>();
-        collectedModules = new Dictionary<int, PlayerProfile.ModuleCollectedData>();
+        collectedModules = new Dictionary<int, ModuleCollectedData>();
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ public class PlayerProfile
         useTimer = profileToCopy.useTimer;
         completedLevels = new Dictionary<int, TimeSpan>(profileToCopy.completedLevels);
         unlockedLevels = new Dictionary<int, int>(profileToCopy.unlockedLevels);
-        collectedModules = new Dictionary<int, PlayerProfile.ModuleCollectedData>(profileToCopy.collectedModules);
+        collectedModules = new Dictionary<int, ModuleCollectedData>(profileToCopy.collectedModules);
     }
 
     /// <summary>
@@ -381,7 +381,7 @@ public class PlayerProfile
 
 		writer.Write (collectedModules.Count);
 
-		foreach(KeyValuePair<int, PlayerProfile.ModuleCollectedData> data in collectedModules)
+		foreach(KeyValuePair<int, ModuleCollectedData> data in collectedModules)
 		{
 			writer.Write(data.Key);
 			writer.Write(data.Value.LevelId);

@@ -410,7 +410,7 @@ public class SaveLoadDialog
         // flag decides instead, so typing the default ship's name leaves Save disabled.
         if (status == DialogMode.Save)
         {
-            guiSaveLoadButton.buttonEnabled = (newValue == String.Empty) ? false : true;
+            guiSaveLoadButton.buttonEnabled = newValue != String.Empty;
             UpdateTooltip();
         }
     }
@@ -747,7 +747,7 @@ public class SaveLoadDialog
     /// </summary>
     private void PrepareBlueprintsForLoading()
     {
-        //1.get the list
+        // get the list
         List<ShipBlueprint> availableShips = ShipBlueprint.LoadShips();
         listItems.Clear();
         for (int i = 0; i < availableShips.Count; ++i)

@@ -31,7 +31,7 @@ public class SplashMenu : MonoBehaviour {
 		int screenWidth = PlayerPrefs.GetInt("ScreenWidth", 1024);
 		int screenHeight = PlayerPrefs.GetInt("ScreenHeight", 768);
 		int refresh = PlayerPrefs.GetInt("Refresh", 0);
-		bool fullscreen = (PlayerPrefs.GetInt("Fullscreen", 0) == 0) ? false : true;
+		bool fullscreen = PlayerPrefs.GetInt("Fullscreen", 0) != 0;
 		Screen.SetResolution(screenWidth, screenHeight, fullscreen, refresh);
 		CloudFile.Initialize();
 		StartCoroutine(ShowLogo());
