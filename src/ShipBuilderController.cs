@@ -167,7 +167,7 @@ public class ShipBuilderController : MonoBehaviour
         {
             ShipModuleSB shown = module.Blueprint.CreateShipBuilderModule(Grid.transform);
             shown.transform.position = Grid.transform.position + ShipBuilderGrid.GetWorldOffset(module.Offset);
-            shown.transform.rotation = Quaternion.Euler(0f, 0f, 45f * (int)module.Blueprint.Rotation);
+            shown.transform.rotation = module.Blueprint.OffsetRotation;
             shown.gameObject.name = module.Blueprint.Name;
             shownModules.Add(shown.gameObject);
         }

@@ -50,6 +50,14 @@ public class ShipModuleBlueprint : IEquatable<ShipModuleBlueprint>
         get { return rotation; }
     }
 
+    /// <summary>
+    /// The rotation as a turn about the z axis, 45 degrees a step.
+    /// </summary>
+    public Quaternion OffsetRotation
+    {
+        get { return Quaternion.Euler(0f, 0f, 45f * (int)rotation); }
+    }
+
     #endregion
 
     public ShipModuleBlueprint Clone()
@@ -86,7 +94,7 @@ public class ShipModuleBlueprint : IEquatable<ShipModuleBlueprint>
         {
             module.KeyBinding = keyBinding;
         }
-        module.OffsetRotation = Quaternion.Euler(0f, 0f, 45f * (int)rotation);
+        module.OffsetRotation = OffsetRotation;
         return module;
     }
 
